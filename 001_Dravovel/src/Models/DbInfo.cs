@@ -1,0 +1,16 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using Dravovel.Db;
+
+namespace Dravovel.Models
+{
+    /// <summary>
+    /// Database metadata row holding a schema version and the time of the last pricing run.
+    /// </summary>
+    public class DbInfo : BaseEntity
+    {
+        public short Version { get; set; }
+
+        public DateTime LastPricingRun { get; set; }
+    }
+}

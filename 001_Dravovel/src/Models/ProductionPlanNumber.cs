@@ -1,0 +1,12 @@
+using Dravovel.Db;
+
+namespace Dravovel.Models
+{
+    /// <summary>
+    /// Single counter; LastNumber is the last production plan number issued.
+    /// </summary>
+    public class ProductionPlanNumber : BaseEntity
+    {
+        public int LastNumber { get; set; }
+    }
+}

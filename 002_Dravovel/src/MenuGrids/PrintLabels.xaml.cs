@@ -1,0 +1,654 @@
+using Microsoft.EntityFrameworkCore;
+using QuestPDF.Fluent;
+using QuestPDF.Helpers;
+using QuestPDF.Infrastructure;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Documents;
+using System.Windows.Media;
+using Dravovel.Controls;
+using Dravovel.Db;
+using Dravovel.Models;
+using Dravovel.Supplementary;
+
+
+namespace Dravovel.MenuGrids
+{
+    public partial class PrintLabels
+    {
+        public ViewModel Vm { get; set; } = new ViewModel();
+        public BackgroundConverter BgConverter { get; set; } = new BackgroundConverter();
+
+        /// <summary>
+        /// The window builds one section per selected worksheet. Each section lists the products
+        /// with their properties and a grid of label checkboxes per instance.
+        /// </summary>
+        public PrintLabels(List<Worksheet> Sheets)
+        {
+            InitializeComponent();
+
+            Vm = new ViewModel();
+            Vm.Viewer.VerticalScrollBarVisibility = ScrollBarVisibility.Auto;
+            Helpers.DbAction(db =>
+            {
+                var worksheets = db.Worksheets
+                    .Include(i => i.WorksheetProducts)
+                    .Include(i => i.WorksheetProducts)
+                    .ThenInclude(i => i.Product)
+                    .ThenInclude(t => t.Order)
+                    .ThenInclude(t => t.Customer)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductCategory)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductCategory).ThenInclude(t => t.Labels).ThenInclude(t => t.Property)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductProperties)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductProperties).ThenInclude(t => t.Group)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.BaseProduct).ThenInclude(t => t.FabricCategoryItems)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.OrderedFabrics).ThenInclude(t => t.Fabric)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.ProductInstances).ThenInclude(t => t.ProductLabel)
+                .AsEnumerable()
+                .Where(w => Sheets.FirstOrDefault(f => f.Id == w.Id) != null).ToList();
+
+                foreach (var worksheet in worksheets)
+                {
+                    Label sheetLabel = new Label()
+                    {
+                        Foreground = System.Windows.Media.Brushes.Black,
+                        Padding = new Thickness(5),
+                        VerticalAlignment = VerticalAlignment.Top,
+                        Margin = new Thickness(20, 0, 0, 0),
+                        Content = worksheet.WorkSheetNumber
+                    };
+
+                    DockPanel.SetDock(sheetLabel, Dock.Top);
+                    Vm.Products.Children.Add(sheetLabel);
+
+                    // A worksheet with no product list shows only its number.
+                    if (worksheet.WorksheetProducts is null)
+                        continue;
+
+                    foreach (var sheetdItem in worksheet.WorksheetProducts)
+                    {
+                        // Properties are listed in group priority order, as "Group: Name" pairs.
+                        // If the product has no properties, the list is null.
+                        List<(string Groupname, string Name)> properties = (sheetdItem?.Product?.Product?.ProductProperties)
+                            ?.OrderBy(o => o.Group.Priority)
+                            .Select(s => (s?.Group?.Name, s?.Name))
+                            .ToList();
+
+                        var textBlock = new TextBlock();
+                        textBlock.TextWrapping = TextWrapping.Wrap;
+                        textBlock.Margin = new Thickness(20, 0, 0, 0);
+                        textBlock.Padding = new Thickness(5);
+                        textBlock.Foreground = System.Windows.Media.Brushes.Black;
+
+                        var header = new Run($"{sheetdItem?.Quantity} db - {sheetdItem?.Product?.Name} {sheetdItem?.Product?.Product?.ProductCategory?.Name} - ");
+                        header.FontWeight = FontWeights.ExtraBold;
+                        textBlock.Inlines.Add(header);
+
+                        // Despite its name, the flag becomes true after the first property. From
+                        // then on a "; " separator goes before each following property.
+                        bool isFirst = false;
+                        foreach (var (Groupname, Name) in properties)
+                        {
+                            if (isFirst)
+                            {
+                                textBlock.Inlines.Add("; ");
+                            }
+                            else
+                            {
+                                isFirst = true;
+                            }
+
+                            var groupName = new Run(Groupname);
+                            groupName.FontWeight = FontWeights.Bold;
+                            textBlock.Inlines.Add(groupName);
+                            textBlock.Inlines.Add(": " + Name);
+                        }
+
+                        DockPanel.SetDock(textBlock, Dock.Top);
+                        Vm.Products.Children.Add(textBlock);
+
+                        // This accesses the product's properties without a null check. The label
+                        // columns below are built from this collection.
+                        var productProperties = sheetdItem.Product.Product.ProductProperties;
+
+                        var labelVisual = new TextBlock();
+                        labelVisual.Margin = new Thickness(40, 0, 0, 10);
+                        var label23 = new Run("Kapcsolódó címkék: ");
+                        label23.FontWeight = FontWeights.Bold;
+                        labelVisual.Inlines.Add(label23);
+                        labelVisual.Foreground = System.Windows.Media.Brushes.Black;
+
+                        var dataGrid = new DataGrid();
+                        dataGrid.Margin = new Thickness(40, 0, 0, 0);
+                        dataGrid.Style = Application.Current.Resources["DravovelDataGrid"] as Style;
+                        dataGrid.HorizontalAlignment = HorizontalAlignment.Left;
+                        dataGrid.AutoGenerateColumns = false;
+                        var rowStyle = Application.Current.Resources["DravovelDataGridRow"] as Style;
+                        // The row style is copied from the shared row style. Selected rows keep
+                        // their alternating background instead of the selection colour.
+                        var rowStyle2 = new Style { BasedOn = rowStyle, TargetType = typeof(DataGridRow) };
+                        rowStyle2.TargetType = typeof(DataGridRow);
+                        var trigger = new MultiTrigger();
+                        var ct1 = new Condition { Property = DataGridRow.IsSelectedProperty, Value = true };
+                        var ct2 = new Condition { Property = DataGridRow.AlternationIndexProperty, Value = 0 };
+                        trigger.Conditions.Add(ct1);
+                        trigger.Conditions.Add(ct2);
+                        var st1 = new Setter(DataGridRow.BackgroundProperty, System.Windows.Media.Brushes.White);
+                        trigger.Setters.Add(st1);
+                        rowStyle2.Triggers.Add(trigger);
+
+                        var trigger2 = new MultiTrigger();
+                        var ct21 = new Condition { Property = DataGridRow.IsSelectedProperty, Value = true };
+                        var ct22 = new Condition { Property = DataGridRow.AlternationIndexProperty, Value = 1 };
+                        trigger2.Conditions.Add(ct21);
+                        trigger2.Conditions.Add(ct22);
+                        trigger2.Setters.Add(new Setter(DataGridRow.BackgroundProperty, (SolidColorBrush)new BrushConverter().ConvertFrom("#f8f8f8")));
+                        rowStyle2.Triggers.Add(trigger2);
+                        dataGrid.RowStyle = rowStyle2;
+
+                        dataGrid.MinColumnWidth = 100;
+
+                        // Each product gets one ProductRows entry in the view model. The export
+                        // and the save step walk these entries.
+                        var pr = new ProductRows
+                        {
+                            Rows = new ObservableCollection<DgRow>(),
+                            Worksheet = sheetdItem.Worksheet,
+                            OrderedProduct = sheetdItem.Product
+                        };
+
+                        Vm.Rows.Add(pr);
+                        dataGrid.ItemsSource = pr.Rows;
+
+                        var counterColumn = new DataGridTextColumn();
+                        counterColumn.Header = "Sorszám";
+                        counterColumn.Binding = new Binding(nameof(DgRow.Index));
+                        dataGrid.Columns.Add(counterColumn);
+
+                        var templateColumnAll = new DataGridTemplateColumn { Header = "Mind" };
+                        var dataTemplate = new DataTemplate { DataType = typeof(DataGridCell) };
+                        var checkBoxFactoryAll = new FrameworkElementFactory(typeof(DockPanel));
+                        var checkBoxFactory3All = new FrameworkElementFactory(typeof(CheckBox));
+                        checkBoxFactory3All.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
+                        // Clicking the "Mind" box sets every existing label box in the row to the
+                        // same value.
+                        checkBoxFactory3All.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAll));
+                        // The row puts itself in the checkbox Tag. This lets the click handlers
+                        // reach the row without walking the visual tree.
+                        checkBoxFactory3All.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
+                        checkBoxFactory3All.SetBinding(CheckBox.IsCheckedProperty, new Binding("All"));
+                        checkBoxFactoryAll.AppendChild(checkBoxFactory3All);
+                        dataTemplate.VisualTree = checkBoxFactoryAll;
+                        templateColumnAll.CellTemplate = dataTemplate;
+                        dataGrid.Columns.Add(templateColumnAll);
+
+                        var orderedProductInstances = new Dictionary<int, DgRow>();
+                        // Each product instance gets one row. Row numbers shown in the grid are
+                        // the instance index plus one.
+                        foreach (var item in sheetdItem?.Product?.ProductInstances)
+                        {
+                            var row = new DgRow
+                            {
+                                Index = item.Index + 1,
+                                All = false,
+                                Product = sheetdItem,                                
+                                CheckBoxes = new bool?[10],
+                                OriginalCheckBoxes = new bool?[10],
+                                ReadyProductLabelIds = new int[10],
+                                DataGrid = dataGrid
+                            };
+
+                            // Null marks a slot that has no label behind it. The handlers and the
+                            // export treat null as "no column" rather than "unticked".
+                            for (int i = 0; i < 10; i++)
+                            {
+                                row.CheckBoxes[i] = null;
+                                row.OriginalCheckBoxes[i] = null; 
+                            }
+                            row.MySelf = row;
+                            orderedProductInstances[item.Index] = row;
+                        }
+
+                        int columnCounter = 0;
+                        var labels = new Dictionary<int, ProductLabel>();
+                        foreach (var productProperty in productProperties)
+                        {
+                            if (productProperty.Labels is not null)
+                            {
+                                var labelList = productProperty.Labels.ToList();
+                                var list = new List<string>();
+                                foreach (var label in labelList)
+                                {
+                                    list.Add(label.Name);
+                                    var templateColumn = new DataGridTemplateColumn
+                                    {
+                                        Header = label.Name
+                                    };
+
+                                    var style1 = new Style(typeof(DataGridCell), Application.Current.Resources["DravovelDataGridCell"] as Style);
+                                    style1.Setters.Add(new Setter(DataGridCell.PaddingProperty, new Thickness()));
+                                    var trigger1 = new DataTrigger();
+                                    // The cb binding is configured but not attached to anything.
+                                    // The trigger uses cb2.
+                                    var cb = new Binding($"CheckBoxes[{columnCounter}]");
+                                    var cb2 = new Binding($"OriginalCheckBoxes[{columnCounter}]");
+                                    cb.Mode = BindingMode.OneWay;
+                                    cb.UpdateSourceTrigger = UpdateSourceTrigger.Default;
+                                    // The trigger watches the original value, not the live one. A
+                                    // cell is green when its label was already printed when the
+                                    // window opened, however the box is changed later.
+                                    trigger1.Binding = cb2;
+                                    trigger1.Value = false;
+                                    trigger1.Setters.Add(new Setter(DataGridCell.BackgroundProperty, System.Windows.Media.Brushes.LightGreen));
+                                    style1.Triggers.Add(trigger1);
+                                    templateColumn.CellStyle = style1;
+
+                                    dataTemplate = new DataTemplate { DataType = typeof(DataGridCell) };
+                                    var checkBoxFactory = new FrameworkElementFactory(typeof(DockPanel));
+                                    var checkBoxFactory3 = new FrameworkElementFactory(typeof(CheckBox));
+                                    checkBoxFactory3.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
+                                    var checkbox = new Binding($"CheckBoxes[{columnCounter}]");
+                                    checkbox.Mode = BindingMode.TwoWay;
+                                    checkbox.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+                                    checkBoxFactory3.SetBinding(CheckBox.IsCheckedProperty, checkbox);
+                                    checkBoxFactory3.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
+                                    checkBoxFactory3.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAny));
+                                    checkBoxFactory.AppendChild(checkBoxFactory3);
+                                    dataTemplate.VisualTree = checkBoxFactory;
+                                    templateColumn.CellTemplate = dataTemplate;
+
+                                    dataGrid.Columns.Add(templateColumn);
+
+                                    // The column counter is the shared key between the CheckBoxes
+                                    // slot, the binding path and this dictionary. All three must
+                                    // advance together.
+                                    labels[columnCounter] = label;
+                                    columnCounter++;
+                                }
+
+                                labelVisual.Inlines.Add(string.Join("; ", list));
+                            }
+                        }
+
+                        // Rows and the grid are added only if at least one label column exists.
+                        // Otherwise a "no label" notice is shown for the product.
+                        if (columnCounter > 0)
+                        {                            
+                            foreach (var item in sheetdItem?.Product?.ProductInstances)
+                            {
+                                // Every instance was given a row above, keyed by the same Index.
+                                // Because of that, this lookup finds an entry.
+                                var row = orderedProductInstances[item.Index];
+                                row.Labels = labels;
+
+                                int i = 0;
+                                var all = true;
+                                // Slots are filled in the order of the instance's ProductLabel
+                                // collection. Column i therefore shows the i-th label record of
+                                // that instance, and only ten slots exist.
+                                foreach (var label in item.ProductLabel)
+                                {
+                                    // A box starts ticked when the label has not been printed yet.
+                                    // The original value is kept so the cell style can tell
+                                    // already-printed labels apart.
+                                    row.CheckBoxes[i] = !label.IsPrinted;
+                                    row.OriginalCheckBoxes[i] = !label.IsPrinted;
+                                    row.ReadyProductLabelIds[i] = label.Id;
+                                    i++;
+
+                                    if (label.IsPrinted)
+                                    {
+                                        all = false;
+                                    }
+                                }
+
+                                // The "Mind" box starts ticked only when none of the instance's
+                                // labels has been printed.
+                                row.All = all;
+                                pr.Rows.Add(row);
+                            }
+
+                            DockPanel.SetDock(labelVisual, Dock.Top);
+                            Vm.Products.Children.Add(labelVisual);
+
+                            DockPanel.SetDock(dataGrid, Dock.Top);
+                            Vm.Products.Children.Add(dataGrid);
+                        }
+                        else
+                        {
+                            var txt = new TextBlock();
+                            txt.FontSize = 16;
+                            txt.Foreground = System.Windows.Media.Brushes.Black;
+                            txt.HorizontalAlignment = HorizontalAlignment.Left;
+                            txt.Padding = new Thickness(5);
+                            txt.Margin = new Thickness(40, 0, 0, 0);
+                            txt.Inlines.Add(new Run("Ehhez a termékhez nem tartozik címke."));
+
+                            DockPanel.SetDock(txt, Dock.Top);
+                            Vm.Products.Children.Add(txt);
+                        }
+                    }
+                }
+            }, null, false);
+
+            // The product panel is placed into the scroll viewer only after the database action
+            // has finished filling it.
+            Vm.Viewer.Content = Vm.Products;
+        }
+
+        private void CbAny(object sender, RoutedEventArgs e)
+        {
+            if ((sender is CheckBox cb) && (cb.Tag is DgRow dgRow))
+            {
+                // Unticking any single box always clears "All".
+                if (cb.IsChecked != true)                
+                {
+                    dgRow.All = false;
+                }
+                else
+                {
+                    var allChecked = true;
+                    for (int i = 0; i < 10; i++)
+                    {
+                        // The scan stops at the first null slot, because filled slots come first.
+                        // "All" is set only if every filled slot is ticked.
+                        if (dgRow?.CheckBoxes[i].HasValue != true)
+                            break;
+
+                        if (dgRow.CheckBoxes[i] == false)
+                        {
+                            allChecked = false;
+                            break;
+                        }
+                    }
+
+                    if (allChecked)
+                    {
+                        dgRow.All = true;
+                    }
+                }
+            }
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            GenerateQrCodes();
+        }
+
+        private void CbAll(object sender, RoutedEventArgs e)
+        {
+            if ((sender is CheckBox cb) && (cb.Tag is DgRow dgRow))
+            {
+                var value = cb.IsChecked;
+                // Only slots that hold a value are changed, so columns without a label stay null.
+                for (int i = 0; i < 10; i++)
+                {
+                    if (dgRow.CheckBoxes[i].HasValue)
+                    {
+                        dgRow.CheckBoxes[i] = value;
+                    }
+                }
+
+                // Writing into the array elements raises no change notification, so the grid is
+                // refreshed to show the new values.
+                dgRow.DataGrid.Items.Refresh();
+                dgRow.All = value;
+            }
+        }
+
+
+        /// <summary>
+        /// The QR labels are built from the ticked boxes, shown as a PDF, and the matching label
+        /// records are marked as printed.
+        /// </summary>
+        private void GenerateQrCodes()
+        {
+            List<byte[]> codes = new List<byte[]>();
+            Vm.Images.Clear();
+
+            foreach (var row in Vm.Rows)
+            {
+                var counter = 0;
+                foreach (var dgRow in row.Rows)
+                {
+                    // The counter is the 1-based position of the row within its grid. It is
+                    // incremented before the null check, so skipped rows still use up a number.
+                    counter++;
+                    if (dgRow?.Product == null)
+                        continue;
+
+                    if ((dgRow?.Product?.Product?.Product is ProductEx2 product) && (product.ProductProperties is not null))
+                    {
+                        foreach (var property in product.ProductProperties)
+                        {
+                            if ((property is not null) && (property.Labels is not null))
+                            {
+                                foreach (var label in property.Labels)
+                                {
+                                    // The column index is looked up from the label id. The
+                                    // dictionary key is the CheckBoxes slot for that label.
+                                    var checkedLabel = dgRow.Labels.FirstOrDefault(w => w.Value.Id == label.Id);
+                                    if (checkedLabel.Value == null)
+                                        continue;
+
+                                    // Only slots that are explicitly true produce a label. Null
+                                    // slots (no label) and false slots (unticked) are skipped.
+                                    if (dgRow.CheckBoxes[checkedLabel.Key] is not true)
+                                        continue;
+                                   
+
+                                    var fabrics = "";
+                                    if (dgRow?.Product?.Product?.OrderedFabrics is not null)
+                                    {
+                                        var fabricList = dgRow.Product.Product.OrderedFabrics.Select(s => s.Fabric?.Name).ToList();
+                                        fabrics = string.Join(", ", fabricList);
+                                    }
+
+                                    // The right side combines the product name with the row
+                                    // position. For example, a product "Sofa" in the second row
+                                    // gives "Sofa (2)".
+                                    string qrGenerateRight = $"{product.Name} ({counter})";
+                                    string qrGenerateLeft = label.Name;
+                                    string qrGenerateMiddle = fabrics;
+                                    // The order date is shown as month and day only. For example,
+                                    // 7 March becomes "03.07.".
+                                    string qrGenerateRight2 = dgRow?.Product?.Product?.Order?.Date.ToString("MM.dd.");
+                                    string qrGenerateRight3 = dgRow?.Product?.Product?.Order?.Customer?.Name;
+                                    string qrGenerateRight4 = dgRow?.Product?.Product?.Order?.ShippingAddress;
+                                    var labelCreator = new LabelCreator(
+                                        qrGenerateRight,
+                                        qrGenerateLeft,
+                                        qrGenerateMiddle,
+                                        qrGenerateRight2,
+                                        qrGenerateRight3,
+                                        qrGenerateRight4,
+                                        $"DRAVOVEL-{dgRow?.Product.Product.Id}-{counter}-{label.Id}");
+
+                                    // Only the first image returned by Generate2 is kept, so each
+                                    // ticked label adds exactly one page.
+                                    codes.Add(labelCreator.Generate2().First());
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            // The PDF is built and shown before any label is marked as printed. The printed flags
+            // are written only after this call returns.
+            ShowPdf(codes);
+            Helpers.DbAction(db =>
+            {
+                foreach (var row in Vm.Rows)
+                {
+                    // The counter starts at -1 so that the first grid row gets 0. That matches
+                    // ProductInstance.Index, which is zero-based. The same row shows counter+1 in
+                    // the grid and in the QR payload. For example, the third row prints "(3)" on
+                    // its label and looks up Index 2 here.
+                    int counter = -1;
+                    foreach (var dgRow in row.Rows)
+                    {
+                        counter++;
+                        // Rows with no ticked label are skipped. A row whose CheckBoxes array is
+                        // null is not skipped here and goes on to the checks below.
+                        if (dgRow?.CheckBoxes is not null && !dgRow.CheckBoxes.Any(c => c is not null && c.Value is true))
+                            continue;
+
+                        if (dgRow?.Product is null)
+                            continue;
+
+                        var orderedProduct = dgRow.Product.Product;
+                        if ((orderedProduct?.Product is ProductEx2 {ProductProperties: { } } product))
+                        {
+                            foreach (var property in product.ProductProperties)
+                            {
+                                if ((property is not null) && (property.Labels is not null))
+                                {
+                                    foreach (var label in property.Labels)
+                                    {
+                                        var checkedLabel = dgRow.Labels.FirstOrDefault(w => w.Value.Id == label.Id);
+                                        if (checkedLabel.Value == null)
+                                            continue;
+
+                                        if (dgRow.CheckBoxes[checkedLabel.Key] is not true)
+                                            continue;
+                                        
+                                        // A label record is matched by ordered product, label
+                                        // definition and instance index. If nothing matches, the
+                                        // record is left alone and no error is raised.
+                                        var readyLabel = db.ReadyProductLabels.Include(i => i.ProductInstance).FirstOrDefault(f => f.OrderedProduct.Id == orderedProduct.Id && f.ProductLabel.Id == checkedLabel.Value.Id && f.ProductInstance.Index == counter);
+
+                                        if (readyLabel is not null)
+                                            readyLabel.IsPrinted = true;
+                                    }
+                                }
+                            }
+
+                        }
+                    }
+
+                    // Changes are saved once per ProductRows group. Groups handled before a
+                    // failing save keep their printed flags.
+                    db.SaveChanges();
+                }
+            }, null, false);
+
+            var p = new ProductionList();
+            MainWindow.SetContent(p.Vm, p.ProductionListGrid, null);
+        }
+
+        private void ShowPdf(IEnumerable<byte[]> data)
+        {
+            QuestPDF.Settings.License = LicenseType.Community;
+            Document.Create(container =>
+            {
+                container.Page(page =>
+                {
+                    // Each label gets its own A6 landscape page, and each image is scaled to fit
+                    // that area.
+                    page.Size(QuestPDF.Helpers.PageSizes.A6.Landscape());
+                    page.Margin(0.5f, Unit.Centimetre);
+                    page.PageColor("#ffffff");
+
+                    page.DefaultTextStyle(x => x.FontSize(16f).FontFamily("Arial"));
+
+                    page.Content()
+                       .Column(col =>
+                        {
+                            int counter = 1;
+                            foreach (var d in data)
+                            {
+                                col.Item().Image(d!).FitArea();
+                                // A page break is added after every image except the last, so no
+                                // blank trailing page appears. data.Count() re-enumerates the
+                                // sequence on each pass.
+                                if (counter++ != data.Count())
+                                    col.Item().PageBreak();
+                            }
+                        });
+                });
+            }).GeneratePdfAndShow();
+        }
+
+        public class ViewModel : BaseViewModel
+        {
+            public System.Windows.Controls.DockPanel Products { get; set; } = new DockPanel();
+            public System.Windows.Controls.ScrollViewer Viewer { get; set; } = new ScrollViewer();
+            public List<ProductRows> Rows { get; set; } = new List<ProductRows>();
+            public ObservableCollection<ImageSource> Images { get; set; } = new ObservableCollection<ImageSource>();
+        }
+
+        /// <summary>
+        /// One grid row per product instance. Slot i of CheckBoxes, OriginalCheckBoxes and
+        /// ReadyProductLabelIds all refer to the same label column.
+        /// </summary>
+        public class DgRow : BaseViewModel
+        {
+            private bool? _All;
+            private bool?[] _CheckBoxes;
+
+            public int Index { get; set; }
+            public bool? All 
+            { 
+                get => _All; 
+                set
+                {
+                    _All = value;
+                    OnPropertyChanged(nameof(All));
+                }
+            }
+            public bool?[] CheckBoxes 
+            { 
+                get => _CheckBoxes; 
+                set
+                {
+                    _CheckBoxes = value;
+                    OnPropertyChanged(nameof(CheckBoxes));
+                }
+            }            
+            public bool?[] OriginalCheckBoxes { get; set; }
+            public int[] ReadyProductLabelIds { get; set; }
+            public DataGrid DataGrid { get; set; }
+            public DgRow MySelf { get;set; }
+            public WorksheetProductEntry Product { get; set; }
+            public Dictionary<int, ProductLabel> Labels { get; set; } = new Dictionary<int, ProductLabel>();
+        }
+
+        public class ProductRows : BaseViewModel
+        {
+            public Worksheet Worksheet { get; set; }
+            public OrderedProduct OrderedProduct { get; set; }
+            public ObservableCollection<DgRow> Rows { get; set; } = new ObservableCollection<DgRow>();
+        }
+
+        /// <summary>
+        /// Null and false both map to white, and only true maps to light green. Any other non-null
+        /// value fails the cast.
+        /// </summary>
+        public class BackgroundConverter : IValueConverter
+        {
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                if (value is null)
+                {
+                    return System.Windows.Media.Brushes.White;
+                }
+
+                bool b = (bool)value;
+                return b ? System.Windows.Media.Brushes.LightGreen : System.Windows.Media.Brushes.White;
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+    }
+}
