@@ -9,7 +9,7 @@ namespace Dravovel.Models
     /// Customer record; its Orders and Stores collections are virtual so Entity Framework Core can
     /// lazy-load them when proxies are enabled.
     /// </summary>
-    public class Customer : BaseEntity
+    public partial class Customer : BaseEntity
     {
         public int NumId { get; set; }
 

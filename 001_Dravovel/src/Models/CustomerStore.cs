@@ -6,7 +6,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Store of a customer; SortOrder sets its position among that customer's stores.
     /// </summary>
-    public class CustomerStore : BaseEntity
+    public partial class CustomerStore : BaseEntity
     {
         public int NumId { get; set; }
         [StringLength(128)]

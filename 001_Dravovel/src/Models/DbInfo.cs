@@ -7,7 +7,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Database metadata row holding a schema version and the time of the last pricing run.
     /// </summary>
-    public class DbInfo : BaseEntity
+    public partial class DbInfo : BaseEntity
     {
         public short Version { get; set; }
 

@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Textile fabric
     /// </summary>
-    public class Fabric : BaseEntity, IFilterable
+    public partial class Fabric : BaseEntity, IFilterable
     {
         /// <summary>
         /// Fabric name

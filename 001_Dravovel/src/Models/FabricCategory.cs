@@ -9,7 +9,7 @@ namespace Dravovel.Models
     /// Fabric price category; Priority orders categories, with a larger value meaning a lower price
     /// category.
     /// </summary>
-    public class FabricCategory : BaseEntity
+    public partial class FabricCategory : BaseEntity
     {
         public string Name { get; set; }
 

@@ -5,7 +5,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Links a fabric category to a BaseProduct under its own name.
     /// </summary>
-    public class FabricCategoryItem : BaseEntity
+    public partial class FabricCategoryItem : BaseEntity
     {
         public FabricCategory Category { get; set; }
         public BaseProduct BaseProduct { get; set; }

@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// Raw or ready-made material. Price and NetPrice are stored separately, so neither is derived
     /// here.
     /// </summary>
-    public class Material : BaseEntity
+    public partial class Material : BaseEntity
     {
         public int NumId { get; set; }
         [Required, StringLength(128)]

@@ -6,7 +6,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Grouping for materials; NumId is a separate number beside the entity key.
     /// </summary>
-    public class MaterialCategory : BaseEntity
+    public partial class MaterialCategory : BaseEntity
     {
         public int NumId { get; set; }
         [Required, StringLength(50)]

@@ -9,7 +9,7 @@ namespace Dravovel.Models
     /// Customer order. The addresses are copied into the order, so later customer edits leave them
     /// unchanged.
     /// </summary>
-    public class Order : BaseEntity
+    public partial class Order : BaseEntity
     {
         /// <summary>
         /// Calculated order number.
@@ -36,6 +36,5 @@ namespace Dravovel.Models
         /// Order items.
         /// </summary>
         public virtual ICollection<OrderedProduct> Products { get; set; }
-        public bool? IsSelected { get; set; }
     }
 }

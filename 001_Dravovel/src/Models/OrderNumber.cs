@@ -5,7 +5,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Per-year counter; LastId holds the last number issued in that Year.
     /// </summary>
-    public class OrderNumber : BaseEntity
+    public partial class OrderNumber : BaseEntity
     {
         public int Year { get; set; }
         public int LastId { get; set; }

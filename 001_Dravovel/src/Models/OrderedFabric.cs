@@ -6,7 +6,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Fabric chosen for an ordered product, placed by Index within that item.
     /// </summary>
-    public class OrderedFabric : BaseEntity
+    public partial class OrderedFabric : BaseEntity
     {
         public OrderedProduct OrderedProduct { get; set; }
         public Fabric Fabric { get; set; }

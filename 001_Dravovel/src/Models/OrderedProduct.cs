@@ -7,7 +7,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Rendelés tétel
     /// </summary>
-    public class OrderedProduct : BaseEntity
+    public partial class OrderedProduct : BaseEntity
     {
         /// <summary>
         /// Name of the ordered product

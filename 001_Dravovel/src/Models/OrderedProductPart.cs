@@ -5,7 +5,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Ties a product part to the material actually chosen for an order.
     /// </summary>
-    public class OrderedProductPart : BaseEntity
+    public partial class OrderedProductPart : BaseEntity
     {
         /// <summary>
         /// Material selected for the ordered product.

@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// Price valid from ValidFrom onward, linked to either product model and to a fabric category
     /// or priority.
     /// </summary>
-    public class PriceRecord : BaseEntity
+    public partial class PriceRecord : BaseEntity
     {
         public decimal Price { get; set; }
         public DateTime ValidFrom { get; set; }

@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Termék modell
     /// </summary>
-    public class Product : BaseEntity
+    public partial class Product : BaseEntity
     {
         /// <summary>
         /// Numeric identifier kept beside the BaseEntity key.

@@ -7,7 +7,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Product category grouping property groups and the labels printed for products.
     /// </summary>
-    public class ProductCategory : BaseEntity
+    public partial class ProductCategory : BaseEntity
     {
         [StringLength(150), Required]
         public string Name { get; set; }

@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// Product model with category and properties; prices are kept both in Price and as dated
     /// PriceRecords.
     /// </summary>
-    public class ProductEx2 : BaseEntity
+    public partial class ProductEx2 : BaseEntity
     {
         [Required, StringLength(150)]
         public string Name { get; set; }

@@ -7,7 +7,7 @@ namespace Dravovel.Models
     /// <summary>
     /// One physical piece of an ordered product; Index numbers the pieces within that item.
     /// </summary>
-    public class ProductInstance : BaseEntity
+    public partial class ProductInstance : BaseEntity
     {
         public int Index { get; set; }
         /// <summary>

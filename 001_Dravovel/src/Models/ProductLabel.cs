@@ -8,7 +8,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Label definition in a category, ordered by Index and optionally tied to a property.
     /// </summary>
-    public class ProductLabel : BaseEntity
+    public partial class ProductLabel : BaseEntity
     {
         public string Name { get; set; }
         public int Index { get; set; }

@@ -7,7 +7,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Part of a product made from one material.
     /// </summary>
-    public class ProductPart : BaseEntity
+    public partial class ProductPart : BaseEntity
     {
         public int NumId { get; set; }
         /// <summary>

@@ -6,7 +6,7 @@ namespace Dravovel.Models
     /// Quantity of a part used in one product size; it is decimal, so fractional amounts are
     /// allowed.
     /// </summary>
-    public class ProductPartSize : BaseEntity
+    public partial class ProductPartSize : BaseEntity
     {
         public ProductPart ProductPart { get; set; }
         public ProductSize ProductSize { get; set; }

@@ -5,7 +5,7 @@ namespace Dravovel.Models
     /// <summary>
     /// Single counter; LastNumber is the last production plan number issued.
     /// </summary>
-    public class ProductionPlanNumber : BaseEntity
+    public partial class ProductionPlanNumber : BaseEntity
     {
         public int LastNumber { get; set; }
     }

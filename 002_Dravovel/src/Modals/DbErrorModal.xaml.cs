@@ -28,10 +28,6 @@ namespace Dravovel.Modals
             }
         }
 
-        public void setTrace(string trace)
-        {
-            this.trace = trace;
-        }
         /// <summary>
         /// A reachable database means the DbInfos query returns at least one row; any exception is
         /// swallowed and the poll simply retries.

@@ -4,13 +4,11 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
-    public class DbInfo : BaseEntity
+    public partial class DbInfo : BaseEntity
     {
         //Version should be same as the app
-        public short Version { get; set; }
 
         //Pricing convention is used to display prices on orders.
         //This date identifier what version to use.
-        public DateTime LastPricingRun { get; set; }
     }
 }

@@ -3,10 +3,7 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
-    public class FabricCategory: BaseEntity
+    public partial class FabricCategory: BaseEntity
     {
-        public string Name { get; set; }
-        public int Priority { get; set; }
-        public virtual ICollection<Fabric> Fabrics { get; set; }
     }
 }

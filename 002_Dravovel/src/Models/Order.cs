@@ -6,25 +6,11 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Dravovel.Models
 {
-    public class Order : BaseEntity
+    public partial class Order : BaseEntity
     {
-        [Required, StringLength(20)]
-        public string OrderNumber { get; set; }
-        [StringLength(20)]
-        public string CustomerNumber { get; set; }
-        [StringLength(300)]
-        public string BillingAddress { get; set; }
-        [StringLength(300)]
-        public string ShippingAddress { get; set; }
-        public DateTime Date { get; set; }
-        public decimal? TotalPrice { get; set; }
-        [StringLength(300)]
-        public string Comment { get; set; }
-        public Customer Customer { get; set; }
-        public virtual ICollection<OrderedProduct> Products { get; set; }
-        [NotMapped]
         private bool? _IsSelected;
 
+        [NotMapped]
         public bool? IsSelected
         {
             get { return _IsSelected; }

@@ -3,10 +3,8 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
-    public class OrderNumber : BaseEntity
+    public partial class OrderNumber : BaseEntity
     {
         //Year and last used number in order number
-        public int Year { get; set; }
-        public int LastId { get; set; }
     }
 }

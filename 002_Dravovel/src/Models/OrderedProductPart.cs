@@ -2,9 +2,7 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
-    public class OrderedProductPart : BaseEntity
+    public partial class OrderedProductPart : BaseEntity
     {
-        public Material SelectedMaterial { get; set; }
-        public ProductPart ProductPart { get; set; }
     }
 }

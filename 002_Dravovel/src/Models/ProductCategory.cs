@@ -4,12 +4,7 @@ using System.ComponentModel.DataAnnotations;
 
 namespace Dravovel.Models
 {
-    public class ProductCategory : BaseEntity
+    public partial class ProductCategory : BaseEntity
     {
-        [Required]
-        [StringLength(150)]
-        public string Name { get; set; }
-        public virtual ICollection<ProductPropertyGroup> Properties { get; set; }
-        public virtual ICollection<ProductLabel> Labels { get; set; }
     }
 }

@@ -3,8 +3,7 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
-    public class ProductionPlanNumber : BaseEntity
+    public partial class ProductionPlanNumber : BaseEntity
     {
-        public int LastNumber { get; set; }
     }
 }

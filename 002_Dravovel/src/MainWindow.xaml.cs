@@ -1,0 +1,67 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Media;
+
+namespace Dravovel
+{
+    public partial class MainWindow : Window
+    {
+        public static MainWindow Mw { get; private set; } = null!;
+
+        private static CurrentContent? current;
+
+        public MainWindow()
+        {
+            InitializeComponent();
+            Mw = this;
+        }
+
+        /// <summary>
+        /// Takes grid out of its screen's Window and shows it with vm as DataContext, once the
+        /// shown screen lets go.
+        /// </summary>
+        public static void SetContent(object vm, Grid grid, CurrentContent? current = null)
+        {
+            if (MainWindow.current?.CanLeave != null && !MainWindow.current.CanLeave())
+                return;
+            if (grid.Parent is Window window)
+                window.Content = null;
+            else if (grid.Parent is ContentControl parent)
+                parent.Content = null;
+            grid.DataContext = vm;
+            Mw.ContentArea.Content = grid;
+            MainWindow.current = current;
+        }
+
+        public static double GetContentSize()
+        {
+            return Mw.ContentArea.ActualWidth;
+        }
+
+        /// <summary>
+        /// Pushes every binding under grid back to its source, so that validation runs on fields
+        /// never edited. True when nothing under grid has a validation error.
+        /// </summary>
+        public static bool RevalidateElements(Grid grid)
+        {
+            return Revalidate(grid);
+        }
+
+        private static bool Revalidate(DependencyObject element)
+        {
+            var valid = true;
+            var properties = element.GetLocalValueEnumerator();
+            while (properties.MoveNext())
+            {
+                var expression = BindingOperations.GetBindingExpression(element, properties.Current.Property);
+                if (expression != null && expression.ParentBinding.Mode != BindingMode.OneWay && expression.ParentBinding.Mode != BindingMode.OneTime)
+                    expression.UpdateSource();
+            }
+            valid &= !Validation.GetHasError(element);
+            for (var i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
+                valid &= Revalidate(VisualTreeHelper.GetChild(element, i));
+            return valid;
+        }
+    }
+}
