@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Media;
+using Dravovel.MenuGrids;
 
 namespace Dravovel
 {
@@ -32,6 +33,18 @@ namespace Dravovel
             grid.DataContext = vm;
             Mw.ContentArea.Content = grid;
             MainWindow.current = current;
+        }
+
+        private void CustomerList_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new CustomerList();
+            SetContent(screen.Vm, screen.CustomerListGrid);
+        }
+
+        private void Fabrics_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new Fabrics();
+            SetContent(screen.Vm, screen.FabricsGrid);
         }
 
         public static double GetContentSize()

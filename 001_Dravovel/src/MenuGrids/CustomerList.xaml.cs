@@ -5,7 +5,6 @@ using System.Windows.Media.TextFormatting;
 using System.Windows.Threading;
 using Dravovel.Db;
 using Dravovel.Models;
-using Dravovel.Modules;
 using Dravovel.Supplementary;
 using System.Runtime.CompilerServices;
 
@@ -16,16 +15,6 @@ namespace Dravovel.MenuGrids
     /// </summary>
     public partial class CustomerList : Window
     {
-        public ViewModel Vm { get; set; }
-        /// <summary>
-        /// CustomerSearch holds the filter text, and CustomersList is nullable until it is filled.
-        /// </summary>
-        public class ViewModel : BaseViewModel
-        {
-            public ObservableCollection<Customer>? CustomersList { get; set; }
-            public string? CustomerSearch { get; set; }
-
-        }
     }
 
 }

@@ -9,16 +9,6 @@ namespace Dravovel.MenuGrids
 {
     public partial class CustomerDetails : Window
     {
-        public ViewModel Vm;
-
-        public class ViewModel
-        {
-            public bool IsDeleteVisible { get; set; }
-            public bool IsBackVisible { get; set; }
-            public Customer Customer { get; set; }
-            public ObservableCollection<CustomerStore> CustomerStores { get; set; }
-        }
-
         private bool IsNew { get; set; }
 
         public CustomerDetails(Customer customer, bool isNew = false)
@@ -28,7 +18,7 @@ namespace Dravovel.MenuGrids
             // runs. The store list is read once here and is not reloaded after a save.
             Helpers.DbAction(db => Vm = new ViewModel
             {
-                Customer = customer, IsDeleteVisible = !isNew, IsBackVisible = isNew,
+                Customer = customer, IsDeleteVisible = !isNew, IsBackVisible = true,
                 CustomerStores = new ObservableCollection<CustomerStore>(
                     db.Stores.Where(x => x.Customer != null && x.Customer.Id == customer.Id).ToList())
             });
@@ -56,6 +46,7 @@ namespace Dravovel.MenuGrids
                 }
 
                 db.SaveChanges();
+                IsNew = false;
             });
         }
 

@@ -59,7 +59,7 @@ namespace Dravovel.MenuGrids
                 {
 
                     var customer = new CustomerDetails(c);
-                    // Opened with isNew false, so Save updates this row and Back stays hidden.
+                    // Opened with isNew false, so Save updates this row.
                     MainWindow.SetContent(customer.Vm, customer.CustomerDetailsGrid);
                 }
             }

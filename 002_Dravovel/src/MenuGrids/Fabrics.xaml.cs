@@ -172,37 +172,13 @@ namespace Dravovel.MenuGrids
         {
             if (sender is Button button && button.Parent is DockPanel pan && pan.Tag is FabricCategoryEntry category)
             {
-                // Priority 1 is the top; the query below looks for Priority - 1, which would not
-                // exist above the first row.
-                if (category.Category.Priority == 1) // Ha a kategória az 1. prio-val rendelkezik, nem lehet följebb mutatni.
+                // The neighbour above is the loaded category with the next smaller priority; the
+                // priorities may have gaps, as inactive categories are not loaded.
+                var higherCat = Vm.Categories.Where(f => f.Category.Priority < category.Category.Priority).OrderByDescending(o => o.Category.Priority).FirstOrDefault(); // A felette levő kategória
+                if (higherCat == null) // Ha a kategória a legelső, nem lehet följebb mutatni.
                     return;
 
-                Helpers.DbAction(db =>
-                {
-                    // The neighbour is found by priority value, not by list position, because the
-                    // grid order is not re-sorted here; this needs exactly one active category at
-                    // each priority.
-                    var higher = db.FabricCategories.First(f => f.Priority == category.Category.Priority-1); // A 1-el magasabb prio-ju kategória (felette levő)
-                    var higherCat = Vm.Categories.First(f => f.Category.Priority == category.Category.Priority-1);
-
-                    higher.Priority++; // A felettesek eggyel lejjebb csúsznk (prio szerint)
-                    var current = db.FabricCategories.First(f => f.Id == category.Category.Id);
-                    // This is looked up before the view model priorities change, so it still finds
-                    // the clicked row; after the swap two rows would briefly match.
-                    var currentCat = Vm.Categories.First(f => f.Category.Priority == category.Category.Priority);
-
-                    current.Priority--; // A jelenlegi kategória eggyel magasabbra kerül (prio szerint)
-                    // The database is saved before the in-memory entries are swapped, so a failed
-                    // save leaves the grid showing the old order.
-                    db.SaveChanges();
-
-                    higherCat.Category.Priority++;
-                    currentCat.Category.Priority--;
-
-                    // Refresh re-reads the default view; the rows are only reordered if that view
-                    // sorts by priority, because the collection itself is never moved.
-                    CollectionViewSource.GetDefaultView(dgFabrics.ItemsSource).Refresh();
-                });
+                SwapPriorities(category, higherCat);
             }
         }
 
@@ -210,29 +186,34 @@ namespace Dravovel.MenuGrids
         {
             if (sender is Button button && button.Parent is DockPanel pan && pan.Tag is FabricCategoryEntry category)
             {
-                if (category.Category.Priority == Vm.Categories.Count) // Ha a kategória az utolsó elemmel rendelkezik, nem lehet lejjebb mutatni.
+                var lowerCat = Vm.Categories.Where(f => f.Category.Priority > category.Category.Priority).OrderBy(o => o.Category.Priority).FirstOrDefault(); // Az alatta levő kategória
+                if (lowerCat == null) // Ha a kategória az utolsó, nem lehet lejjebb mutatni.
                     return;
 
-                Helpers.DbAction(db =>
-                {
-
-                    var lower = db.FabricCategories.First(f => f.Priority == category.Category.Priority + 1); // Az 1-el alacsonyabb prio-ju kategória (alatyta levő)
-                    var lowerCat = Vm.Categories.First(f => f.Category.Priority == category.Category.Priority+1);
-
-                    lower.Priority--; // Az alatta levők eggyel följebb csúsnk (prio szerint)
-                    var current = db.FabricCategories.First(f => f.Id == category.Category.Id);
-                    var currentCat = Vm.Categories.First(f => f.Category.Priority == category.Category.Priority);
-
-                    current.Priority++; // A jelenlegi kategória eggyel lejjebbre kerül (prio sserint)
-                    // Saved before the in-memory swap, as in the up move.
-                    db.SaveChanges();
-
-                    lowerCat.Category.Priority--;
-                    currentCat.Category.Priority++;
-
-                    CollectionViewSource.GetDefaultView(dgFabrics.ItemsSource).Refresh();
-                });
+                SwapPriorities(category, lowerCat);
             }
+        }
+
+        private void SwapPriorities(FabricCategoryEntry currentCat, FabricCategoryEntry otherCat)
+        {
+            Helpers.DbAction(db =>
+            {
+                var current = db.FabricCategories.First(f => f.Id == currentCat.Category.Id);
+                var other = db.FabricCategories.First(f => f.Id == otherCat.Category.Id);
+                (current.Priority, other.Priority) = (other.Priority, current.Priority);
+                // The database is saved before the in-memory entries are swapped, so a failed
+                // save leaves the grid showing the old order.
+                db.SaveChanges();
+
+                currentCat.Category.Priority = current.Priority;
+                otherCat.Category.Priority = other.Priority;
+
+                // The view sorts by priority, so Refresh reorders the rows.
+                var view = CollectionViewSource.GetDefaultView(dgFabrics.ItemsSource);
+                if (view.SortDescriptions.Count == 0)
+                    view.SortDescriptions.Add(new SortDescription("Category.Priority", ListSortDirection.Ascending));
+                view.Refresh();
+            });
         }
 
         private void RemoveFabric_Click(object sender, RoutedEventArgs e)

@@ -48,11 +48,6 @@ namespace Dravovel.Modals
             Close();
         }
 
-        /// <summary>
-        /// Returns the text even after cancel, so callers must check DialogResult first.
-        /// </summary>
-        public string GetResult() => Vm.Text;
-
         public class ViewModel : BaseViewModel
         {
 
