@@ -47,6 +47,54 @@ namespace Dravovel
             SetContent(screen.Vm, screen.FabricsGrid);
         }
 
+        private void ProductList_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new ProductList();
+            SetContent(screen.Vm, screen.ProductListGrid);
+        }
+
+        private void ProductTypeWindow_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new ProductTypeWindow();
+            SetContent(screen.Vm, screen.ProductTypeGrid);
+        }
+
+        private void NewProductEx_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new NewProductEx();
+            SetContent(screen.Vm, screen.NewProductExGrid, screen.CurrentContent);
+        }
+
+        private void NewProduct_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new NewProduct();
+            SetContent(screen.Vm, screen.NewProductGrid);
+        }
+
+        private void ProductPricing_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new ProductPricing();
+            SetContent(screen.Vm, screen.ProductPricingGrid);
+        }
+
+        private void Orders_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new Orders();
+            SetContent(screen.Vm, screen.OrdersGrid);
+        }
+
+        private void OpenOrders_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new OpenOrders();
+            SetContent(screen.Vm, screen.OpenOrdersGrid);
+        }
+
+        private void ProductionList_Click(object sender, RoutedEventArgs e)
+        {
+            var screen = new ProductionList();
+            SetContent(screen.Vm, screen.ProductionListGrid);
+        }
+
         public static double GetContentSize()
         {
             return Mw.ContentArea.ActualWidth;

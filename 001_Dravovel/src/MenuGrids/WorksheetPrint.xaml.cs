@@ -11,14 +11,5 @@ namespace Dravovel.MenuGrids
     /// </summary>
     public partial class WorksheetPrint : Window
     {
-        public ViewModel Vm { get; set; } = new();
-
-        public class ViewModel : BaseViewModel
-        {
-            /// <summary>
-            /// The image shown in the print window. It stays null until assigned.
-            /// </summary>
-            public ImageSource Image { get; set; }
-        }
     }
 }

@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using Dravovel.Db;
 using Dravovel.MenuGrids;
 using Dravovel.Models;
 using Dravovel.Supplementary;

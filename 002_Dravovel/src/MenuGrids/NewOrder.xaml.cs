@@ -15,7 +15,6 @@ using System;
 using System.Text;
 using QuestPDF.Helpers;
 using QuestPDF.Drawing;
-using Dravovel.Documents;
 using System.Text.RegularExpressions;
 using Dravovel.Supplementary;
 
@@ -210,8 +209,8 @@ namespace Dravovel.MenuGrids
                     {
                         TextBlock textBlock = new()
                         {
-                            HorizontalAlignment = HorizontalAlignment.Stretch,
-                            VerticalAlignment = VerticalAlignment.Stretch,
+                            HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch,
+                            VerticalAlignment = System.Windows.VerticalAlignment.Stretch,
                             Height = Double.NaN,
                             Width = Double.NaN,
                             Text = "Van olyan termék a listában, ami nincs megfelelően megadva",

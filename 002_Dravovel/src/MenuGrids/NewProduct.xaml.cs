@@ -14,7 +14,6 @@ using Dravovel.Db;
 using Dravovel.Modals;
 using Dravovel.Models;
 using Dravovel.Supplementary;
-using static Dravovel.MenuGrids.YarnPalette;
 using MessageBox = System.Windows.MessageBox;
 
 namespace Dravovel.MenuGrids

@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Dravovel.Models;
-using Dravovel.MyElements;
 using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids

@@ -59,7 +59,7 @@ namespace Dravovel.MenuGrids
                     {
                         Foreground = System.Windows.Media.Brushes.Black,
                         Padding = new Thickness(5),
-                        VerticalAlignment = VerticalAlignment.Top,
+                        VerticalAlignment = System.Windows.VerticalAlignment.Top,
                         Margin = new Thickness(20, 0, 0, 0),
                         Content = worksheet.WorkSheetNumber
                     };
@@ -127,7 +127,7 @@ namespace Dravovel.MenuGrids
                         var dataGrid = new DataGrid();
                         dataGrid.Margin = new Thickness(40, 0, 0, 0);
                         dataGrid.Style = Application.Current.Resources["DravovelDataGrid"] as Style;
-                        dataGrid.HorizontalAlignment = HorizontalAlignment.Left;
+                        dataGrid.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                         dataGrid.AutoGenerateColumns = false;
                         var rowStyle = Application.Current.Resources["DravovelDataGridRow"] as Style;
                         // The row style is copied from the shared row style. Selected rows keep
@@ -325,7 +325,7 @@ namespace Dravovel.MenuGrids
                             var txt = new TextBlock();
                             txt.FontSize = 16;
                             txt.Foreground = System.Windows.Media.Brushes.Black;
-                            txt.HorizontalAlignment = HorizontalAlignment.Left;
+                            txt.HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                             txt.Padding = new Thickness(5);
                             txt.Margin = new Thickness(40, 0, 0, 0);
                             txt.Inlines.Add(new Run("Ehhez a termékhez nem tartozik címke."));

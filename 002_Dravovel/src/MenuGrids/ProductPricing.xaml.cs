@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Dravovel.Db;
 using Dravovel.Models;
-using Dravovel.Properties;
 using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids

@@ -4,21 +4,6 @@ using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids
 {
-    /// <summary>
-    /// This is a plain holder with no change notification. Edits made after binding do not reach
-    /// the UI.
-    /// </summary>
-    public class PropertyWithLabel
-    {
-        public ProductProperty Property { get; set; }
-        public ProductCategory Category { get; set; }
-
-        public string Label1 { get; set; }
-        public string Label2 { get; set; }
-        public string Label3 { get; set; }
-
-
-    }
     public class PropertyEntry : System.ComponentModel.INotifyPropertyChanged
     {
         public string Name

@@ -11,7 +11,6 @@ using System.Windows.Documents;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Dravovel.Supplementary;
-using Dravovel.Containers;
 using Dravovel.Db;
 using Dravovel.Models;
 using System;

@@ -188,7 +188,7 @@ namespace Dravovel.Modals
 
 
             LoadProductVariants();
-            GroupSourceConverterEx2.setParent(this);
+            MenuGrids.GroupSourceConverterEx.setParent(this);
 
             // The command needs the window to reach the view model and reapply the filter. It is
             // wired before ProductProps is created, but no checkbox exists until a product is

@@ -6,7 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.EntityFrameworkCore;
 
-using Dravovel.MenuGrids.NewProductEx.ViewModel;
+using static Dravovel.MenuGrids.NewProductEx.ViewModel;
 using Dravovel.Db;
 
 namespace Dravovel.Modals

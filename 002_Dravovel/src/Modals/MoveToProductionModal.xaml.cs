@@ -8,7 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.EntityFrameworkCore;
 
-using Dravovel.MenuGrids.OpenOrders;
+using static Dravovel.MenuGrids.OpenOrders;
 using Dravovel.Db;
 using Dravovel.Models;
 
@@ -160,13 +160,9 @@ namespace Dravovel.Modals
                         {
                             // get product (orderedproduct!!!)
                             var product = db.OrderedProducts.Include(i => i.Product).Include(i => i.Worksheets).ThenInclude(t => t.WorksheetProducts).FirstOrDefault(x => x.Id == entry.OrderedProduct.Id);
-                            // Links the ordered product to the worksheet when the worksheet is new
-                            // or the product has no worksheet yet.
-                            if (new_worksheet)
-                            {
-                                product.Worksheets.Add(worksheet);
-                            }
-                            if (product.Worksheets.Count == 0)
+                            // Links the ordered product to the worksheet unless it is linked
+                            // already.
+                            if (!product.Worksheets.Any(w => w.Id == worksheet.Id))
                             {
                                 product.Worksheets.Add(worksheet);
                             }

@@ -36,6 +36,7 @@ namespace Dravovel.Modals
             Vm = vm;
         }
             );
+            DataContext = Vm;
 
             // Runs after DbAction and relies on Vm having been assigned there.
             foreach (var part in parts)

@@ -8,7 +8,8 @@ using Microsoft.EntityFrameworkCore;
 using Dravovel.Db;
 using Dravovel.Models;
 using Dravovel.MenuGrids;
-using Dravovel.MenuGrids.WorksheetDetails;
+using Dravovel.Controls;
+using static Dravovel.MenuGrids.WorksheetDetails;
 using Dravovel.Supplementary;
 
 namespace Dravovel.Modals

@@ -5,11 +5,6 @@ using Dravovel.Supplementary;
 
 namespace Dravovel.Modals
 {
-    public class PropertyGroupModalResult
-    {
-        public bool AffectsPrice { get; set; }
-        public string Text { get; set; }
-    }
     public partial class PropertyGroupModal : Window
     {
         public ViewModel Vm { get; set; }

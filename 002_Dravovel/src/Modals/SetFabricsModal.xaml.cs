@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Dravovel.Db;
 using Dravovel.Models;
-using Dravovel.MenuGrids.NewOrder;
+using static Dravovel.MenuGrids.NewOrder;
 namespace Dravovel.Modals
 {
 	public partial class SetFabricsModal : Window

@@ -9,7 +9,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using Microsoft.EntityFrameworkCore;
 using Dravovel.Db;
-using Dravovel.MenuGrids.WorksheetDetails;
+using static Dravovel.MenuGrids.WorksheetDetails;
 using Dravovel.Models;
 using Dravovel.Supplementary;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
-using Dravovel.ViewModels;
 using Dravovel.Db;
 using Dravovel.Supplementary;
 using Dravovel.Models;

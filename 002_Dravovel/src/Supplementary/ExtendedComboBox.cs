@@ -1,0 +1,25 @@
+using System;
+using System.Windows.Controls;
+
+namespace Dravovel.Supplementary
+{
+    /// <summary>
+    /// A ComboBox whose entry with no Data (the "add new ..." entry) raises ExtraItemSelected
+    /// instead of staying selected. Tag carries the caller's key, such as a group id.
+    /// </summary>
+    public class ExtendedComboBox : ComboBox
+    {
+        public event EventHandler? ExtraItemSelected;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            if (SelectedItem is ExtendedComboEntry { Data: null })
+            {
+                SelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
+                ExtraItemSelected?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+            base.OnSelectionChanged(e);
+        }
+    }
+}
