@@ -120,7 +120,7 @@ namespace Dravovel.MenuGrids
                     var entry = new OpenOrderEntry
                     {
                         Date = date,
-                        Customer = customer?.Name + (order.ShippingAddress != null ? $" ({order.ShippingAddress})" : ""),
+                        Customer = customer?.Name,
                         Store = order.ShippingAddress,
                         Name = orderedProduct.Name + " " + orderedProduct?.Product?.ProductCategory?.Name,
                         Comment = orderedProduct?.Comment,
@@ -197,7 +197,25 @@ namespace Dravovel.MenuGrids
 
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
+            var search = ((TextBox)sender).Text.ToLower();
+            System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.OpenOrders).Filter = item => item is OpenOrderEntry o
+                && new[] { o.Name, o.Customer, o.Store, o.Fabric, o.Comment }.Any(t => t?.ToLower().Contains(search) == true);
+        }
 
+        /// <summary>
+        /// Prints the listed open lines, with their open quantity, as the production plan.
+        /// </summary>
+        private void PrintPlan_Click(object sender, RoutedEventArgs e)
+        {
+            QuestPDF.Settings.License = QuestPDF.Infrastructure.LicenseType.Community;
+            var model = new PdfCreation.OpenOrdersModel();
+            foreach (OpenOrderEntry o in System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.OpenOrders))
+                model.Items.Add(new PdfCreation.OpenOrdersModel.OrderModel
+                {
+                    Name = o.Name, Quantity = o.MaxQuantityToProduction?.ToString(), Price = o.Price?.ToString("G0"),
+                    Fabric = o.Fabric, Comment = o.Comment, Customer = o.Customer, Store = o.Store, OrderDate = o.Date,
+                });
+            QuestPDF.Fluent.GenerateExtensions.GeneratePdfAndShow(new PdfCreation.OpenOrdersDocument(model));
         }
 
         /// <summary>

@@ -21,13 +21,9 @@ namespace Dravovel.PdfCreation
                 {
                     page.Margin(50);
 
-                    page.Header().Height(100).Background("#bdbdbd");
-                    page.Content().Background("#eeeeee");
-                    page.Footer().Height(50).Background("#bdbdbd");
-
-                    page.Header().Element(ComposeHeader);
-                    page.Content().Element(ComposeContent);
-                    page.Footer().Element(ComposeFooter);
+                    page.Header().Height(100).Background("#bdbdbd").Element(ComposeHeader);
+                    page.Content().Background("#eeeeee").Element(ComposeContent);
+                    page.Footer().Height(50).Background("#bdbdbd").Element(ComposeFooter);
                 });
         }
 
