@@ -151,14 +151,13 @@ namespace Dravovel.MenuGrids
                                 // Categories are narrowed to those whose BaseProduct matches this
                                 // product's base product, so the positions read from this list
                                 // count only those items.
-                                var baseProductFabricCategories = product.Product.Product.BaseProduct.FabricCategoryItems.Where(w => w.BaseProduct.Id == product.Product.Product.BaseProduct.Id).ToList();
+                                var baseProductFabricCategories = product.Product.Product.BaseProduct.FabricCategoryItems.Where(w => w.BaseProduct.Id == product.Product.Product.BaseProduct.Id).OrderBy(o => o.Id).ToList();
                                 foreach (var of in orderedFabrics)
                                 {
                                     // The fabric's Index is used directly as a position in the
                                     // base product's fabric category list, so an ordered fabric
-                                    // with Index 2 takes the third category's name; an Index at or
-                                    // past the list count throws.
-                                    fabrics.Add($"{of.Fabric.Name} ({baseProductFabricCategories[of.Index].Name})");
+                                    // with Index 2 takes the third category's name; outside it "<?>".
+                                    fabrics.Add($"{of.Fabric?.Name} ({(of.Index >= 0 && of.Index < baseProductFabricCategories.Count ? baseProductFabricCategories[of.Index].Name : "<?>")})");
                                 }
                             }
 

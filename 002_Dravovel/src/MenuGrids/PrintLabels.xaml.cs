@@ -450,10 +450,10 @@ namespace Dravovel.MenuGrids
                                         fabrics = string.Join(", ", fabricList);
                                     }
 
-                                    // The right side combines the product name with the row
-                                    // position. For example, a product "Sofa" in the second row
+                                    // The right side combines the product name with the unit's
+                                    // number. For example, a product "Sofa" with unit Index 1
                                     // gives "Sofa (2)".
-                                    string qrGenerateRight = $"{product.Name} ({counter})";
+                                    string qrGenerateRight = $"{product.Name} ({dgRow.Index})";
                                     string qrGenerateLeft = label.Name;
                                     string qrGenerateMiddle = fabrics;
                                     // The order date is shown as month and day only. For example,
@@ -461,6 +461,11 @@ namespace Dravovel.MenuGrids
                                     string qrGenerateRight2 = dgRow?.Product?.Product?.Order?.Date.ToString("MM.dd.");
                                     string qrGenerateRight3 = dgRow?.Product?.Product?.Order?.Customer?.Name;
                                     string qrGenerateRight4 = dgRow?.Product?.Product?.Order?.ShippingAddress;
+                                    // The QR code carries the text stored on the unit's label record.
+                                    string qrText = null;
+                                    Helpers.DbAction(db => qrText = db.ReadyProductLabels
+                                        .Where(f => f.OrderedProduct.Id == dgRow.Product.Product.Id && f.ProductLabel.Id == label.Id && f.ProductInstance.Index == dgRow.Index - 1)
+                                        .Select(s => s.QrText).FirstOrDefault());
                                     var labelCreator = new LabelCreator(
                                         qrGenerateRight,
                                         qrGenerateLeft,
@@ -468,7 +473,7 @@ namespace Dravovel.MenuGrids
                                         qrGenerateRight2,
                                         qrGenerateRight3,
                                         qrGenerateRight4,
-                                        $"DRAVOVEL-{dgRow?.Product.Product.Id}-{counter}-{label.Id}");
+                                        qrText ?? "");
 
                                     // Only the first image returned by Generate2 is kept, so each
                                     // ticked label adds exactly one page.
@@ -487,10 +492,8 @@ namespace Dravovel.MenuGrids
             {
                 foreach (var row in Vm.Rows)
                 {
-                    // The counter starts at -1 so that the first grid row gets 0. That matches
-                    // ProductInstance.Index, which is zero-based. The same row shows counter+1 in
-                    // the grid and in the QR payload. For example, the third row prints "(3)" on
-                    // its label and looks up Index 2 here.
+                    // Each row shows its unit's Index + 1, so a row printing "(3)" looks up the
+                    // unit with Index 2 here.
                     int counter = -1;
                     foreach (var dgRow in row.Rows)
                     {
@@ -522,7 +525,7 @@ namespace Dravovel.MenuGrids
                                         // A label record is matched by ordered product, label
                                         // definition and instance index. If nothing matches, the
                                         // record is left alone and no error is raised.
-                                        var readyLabel = db.ReadyProductLabels.Include(i => i.ProductInstance).FirstOrDefault(f => f.OrderedProduct.Id == orderedProduct.Id && f.ProductLabel.Id == checkedLabel.Value.Id && f.ProductInstance.Index == counter);
+                                        var readyLabel = db.ReadyProductLabels.Include(i => i.ProductInstance).FirstOrDefault(f => f.OrderedProduct.Id == orderedProduct.Id && f.ProductLabel.Id == checkedLabel.Value.Id && f.ProductInstance.Index == dgRow.Index - 1);
 
                                         if (readyLabel is not null)
                                             readyLabel.IsPrinted = true;

@@ -49,8 +49,8 @@ namespace Dravovel.MenuGrids
                         // The status is re-derived after each product from all instance statuses
                         // gathered so far, so only the last pass counts. Examples: Waiting,
                         // Waiting gives Waiting; Waiting, Ready gives InProduction; Ready, Ready
-                        // gives Ready.
-                        if (prodStatus.Where(w => w != OrderedProductStatus.Ready).ToList().Count > 0)
+                        // gives Ready; no units yet gives Waiting.
+                        if (prodStatus.Count == 0 || prodStatus.Where(w => w != OrderedProductStatus.Ready).ToList().Count > 0)
                         {
                             if (prodStatus.Where(w => w == OrderedProductStatus.Waiting).ToList().Count == prodStatus.Count)
                             {
@@ -88,6 +88,8 @@ namespace Dravovel.MenuGrids
                     Vm.ProductionListItems?.Add(prod);
 
                 }
+                // The derived statuses are stored, so the worksheet choice can leave out finished ones.
+                db.SaveChanges();
 
             }, recursionBreak: false);
 
@@ -140,6 +142,11 @@ namespace Dravovel.MenuGrids
 
         private void dgProducts_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            if (sender is DataGrid { SelectedItem: ProductionListEntry entry })
+            {
+                var details = new WorksheetDetails(entry);
+                MainWindow.SetContent(details.Vm, details.WorksheetDetailsGrid);
+            }
         }
 
         /// <summary>

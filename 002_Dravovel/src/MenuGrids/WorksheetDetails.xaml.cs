@@ -123,9 +123,9 @@ namespace Dravovel.MenuGrids
 
                         };
 
-                        // A ready count of 0 is NotStarted even when Quantity is also 0; Ready
+                        // A ready count of 0 (or none) is NotStarted even when Quantity is also 0; Ready
                         // needs a nonzero count equal to Quantity.
-                        if (productEntry?.QuantityReady == 0)
+                        if ((productEntry?.QuantityReady ?? 0) == 0)
                         {
                             wpe.Status = WorksheetEntryStatus.NotStarted;
                         }
@@ -143,11 +143,10 @@ namespace Dravovel.MenuGrids
                             var first2 = false;
                             var sb = new StringBuilder();
                             var os = productEntry.Product.OrderedFabrics.OrderBy(o => o.Index);
-                            // Fabric slot names are read by each ordered fabric's Index, so Index
-                            // must be a valid position in this filtered list, e.g. Index 2 needs
-                            // at least 3 items.
+                            // Fabric slot names are read by each ordered fabric's Index from the
+                            // slots in the order they were made; an Index outside them shows "<?>".
                             var boosfs = productEntry.Product.Product.BaseProduct.FabricCategoryItems
-                                .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).ToList();
+                                .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).OrderBy(o => o.Id).ToList();
                             foreach (var of in os)
                             {
                                 if (first2)
@@ -155,7 +154,7 @@ namespace Dravovel.MenuGrids
                                     sb.Append("; ");
                                 }
                                 // Joins the output as "slot: fabric; slot: fabric" in Index order.
-                                sb.Append(boosfs[of.Index].Name).Append(": ");
+                                sb.Append(of.Index >= 0 && of.Index < boosfs.Count ? boosfs[of.Index].Name : "<?>").Append(": ");
                                 sb.Append(of.Fabric?.Name);
                                 first2 = true;
                             }
@@ -319,7 +318,20 @@ namespace Dravovel.MenuGrids
 
         private void SetReady_Click(object sender, RoutedEventArgs e)
         {
-            
+            var modal = new SetReadyModal(Vm.WorksheetDetailEntries.ToList(), Vm.Worksheet);
+            if (modal.ShowDialog() != true)
+                return;
+            Helpers.DbAction(db =>
+            {
+                foreach (var entry in modal.GetResult())
+                {
+                    var wpe = db.Set<WorksheetProductEntry>().First(f => f.Id == entry.Detail.WorksheetProductEntry.Id);
+                    wpe.QuantityReady = (wpe.QuantityReady ?? 0) + entry.ToSetReady;
+                }
+                db.SaveChanges();
+            });
+            var details = new WorksheetDetails(ProductionListEntry);
+            MainWindow.SetContent(details.Vm, details.WorksheetDetailsGrid);
         }
 
         private void LabelPrint_Click(object sender, RoutedEventArgs e)

@@ -193,7 +193,7 @@ namespace Dravovel.MenuGrids
                                     // category names they are paired with.
                                     var orderedFabrics = productEntry.Product.OrderedFabrics.OrderBy(o => o.Index);
                                     List<FabricCategoryItem> fabricCatItems = productEntry.Product.Product.BaseProduct.FabricCategoryItems
-                                        .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).ToList();
+                                        .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).OrderBy(o => o.Id).ToList();
                                     foreach (var fIndex in orderedFabrics)
                                     {
                                         // A separator goes before every fabric except the first,
@@ -201,10 +201,8 @@ namespace Dravovel.MenuGrids
                                         if (isFirstFabric) builder.Append("; ");
 
                                         // The fabric's Index is used as a position into the base
-                                        // product's fabric category list. It must lie between 0
-                                        // and that list's count minus 1, or the indexer throws and
-                                        // the whole document fails.
-                                        builder.Append(fabricCatItems[fIndex.Index].Name).Append(": ");
+                                        // product's fabric category list; outside it "<?>" stands.
+                                        builder.Append(fIndex.Index >= 0 && fIndex.Index < fabricCatItems.Count ? fabricCatItems[fIndex.Index].Name : "<?>").Append(": ");
                                         builder.Append(fIndex.Fabric?.Name);
                                         isFirstFabric = true;
                                     }
@@ -248,13 +246,12 @@ namespace Dravovel.MenuGrids
                         static IContainer StyleCategoryRow(IContainer container) => StyleBorderedCell(container);
                     });
 
-                    // The passed grey goes unused by StyleTitleCell, which applies a fixed white
-                    // background and grey border.
+                    // Header cells take the passed grey as background, with a grey border.
                     static IContainer StyleHeaderCell(IContainer container) => StyleTitleCell(container, "#bdbdbd");
 
                     static IContainer StyleTitleCell(IContainer container, string backgroundColor) => container.Border(1)
                         .BorderColor("#bdbdbd")
-                        .Background("#ffffff")
+                        .Background(backgroundColor)
                         .PaddingVertical(5)
                         .PaddingHorizontal(10)
                         .AlignCenter().AlignMiddle();

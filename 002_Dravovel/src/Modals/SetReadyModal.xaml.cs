@@ -132,18 +132,16 @@ namespace Dravovel.Modals
                 var det = sr?.Detail?.WorksheetProductEntry;
                 if (det != null)
                 {
-                    // A status of Ready requires the entered amount to equal QuantityInProduction
-                    // itself, not the remaining amount proposed on open, so with some items
-                    // already ready the full proposal yields InProgress.
-                    if (det.QuantityInProduction - sr.ToSetReady == 0)
+                    // Ready when the entered amount is all that is still in production, which is
+                    // the amount proposed on open.
+                    if (det.QuantityInProduction - (det.QuantityReady ?? 0) - sr.ToSetReady == 0)
                     {
                         sr.Status = WorksheetEntryStatus.Ready;
                     }
                     else
                     {
-                        // If QuantityReady is null the sum is null, which is not 0, so the status
-                        // falls to InProgress.
-                        int? fromReady = (det.QuantityReady + sr.ToSetReady);
+                        // A null QuantityReady counts as none ready yet.
+                        int? fromReady = ((det.QuantityReady ?? 0) + sr.ToSetReady);
                         if (fromReady == 0)
                         {
                             sr.Status = WorksheetEntryStatus.NotStarted;
@@ -153,9 +151,8 @@ namespace Dravovel.Modals
                             sr.Status = WorksheetEntryStatus.InProgress;
                         }
                     }
-                    // Validity is checked against QuantityInProduction, not MaxToReady, so values
-                    // above the proposed maximum still pass.
-                    sr.IsValid = sr.ToSetReady <= det.QuantityInProduction;
+                    // No more can be reported ready than is still in production.
+                    sr.IsValid = sr.ToSetReady <= sr.MaxToReady;
                 }
             }
             // OK is enabled only while every row is valid; an empty selection counts as all valid.
