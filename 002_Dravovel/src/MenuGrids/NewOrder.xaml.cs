@@ -268,7 +268,7 @@ namespace Dravovel.MenuGrids
                             // Fabrics are fetched again from this context so the ordered fabric
                             // points to the existing row. An entity from another context would be
                             // inserted as new by Add.
-                            ordered.Fabric = db.Fabrics.FirstOrDefault(x => x.Id == fab.Id);
+                            ordered.Fabric = fab == null ? null : db.Fabrics.FirstOrDefault(x => x.Id == fab.Id);
                             ordered.Index = index++;
                             fabrics.Add(ordered);
                         }
@@ -295,7 +295,7 @@ namespace Dravovel.MenuGrids
                             Quantity = productItem.Quantity,
                             Comment = productItem.Comment,
                             Order = order,
-                            Product = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).FirstOrDefault(x => x.Id == productItem.Product.Id),
+                            Product = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == productItem.Product.Id),
                             OrderedFabrics = fabrics,
                             ProductInstances = productInstances,
                         };
@@ -367,7 +367,7 @@ namespace Dravovel.MenuGrids
                         foreach (Fabric fab in product.Fabrics)
                         {
                             var orderedFabric = new OrderedFabric();
-                            orderedFabric.Fabric = db.Fabrics.FirstOrDefault(x => x.Id == fab.Id);
+                            orderedFabric.Fabric = fab == null ? null : db.Fabrics.FirstOrDefault(x => x.Id == fab.Id);
                             orderedFabric.Index = index++;
                             fabrics.Add(orderedFabric);
                         }
@@ -400,7 +400,7 @@ namespace Dravovel.MenuGrids
                         else
                         {
                             // New product added to an already existing order
-                            var orderedProduct = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).FirstOrDefault(x => x.Id == product.Product.Id);
+                            var orderedProduct = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == product.Product.Id);
                             if (orderedProduct != null)
                             {
                                 ordered = new OrderedProduct
@@ -852,7 +852,7 @@ namespace Dravovel.MenuGrids
                     // chosen fabrics. For example, fabrics of priority 1 and 3 give level 3. With
                     // no fabrics, or a fabric without a category, the level stays 0 and
                     // priceRecord stays null.
-                    Fabric highestFabric = currentlyEdited.Fabrics?.OrderByDescending(o => o.Category.Priority).FirstOrDefault();
+                    Fabric highestFabric = currentlyEdited.Fabrics?.OrderByDescending(o => o?.Category?.Priority ?? 0).FirstOrDefault();
                     if (highestFabric != null && highestFabric.Category != null)
                     {
                         currentHigh = highestFabric.Category.Priority;
@@ -938,7 +938,7 @@ namespace Dravovel.MenuGrids
                                         continue;
                                     }
 
-                                    var highestOverall = prod.Fabrics.OrderByDescending(o => o.Category.Priority).FirstOrDefault();
+                                    var highestOverall = prod.Fabrics.OrderByDescending(o => o?.Category?.Priority ?? 0).FirstOrDefault();
                                     if (highestOverall == null || highestOverall.Category == null)
                                     {
                                         continue;
@@ -1000,9 +1000,9 @@ namespace Dravovel.MenuGrids
                 if (modal.ShowDialog() == true)
                 {
                     var res = modal.GetResult();
-                    // The modal returns the fabrics first and the price second. Its price always
-                    // replaces the item's price.
-                    prod.Price = res.Item2;
+                    // The modal returns the fabrics first and the price second. Its price replaces
+                    // the item's price when it found one.
+                    prod.Price = res.Item2 ?? prod.Price;
                     prod.Fabrics.Clear();
                     foreach (var fab in res.Item1)
                     {
