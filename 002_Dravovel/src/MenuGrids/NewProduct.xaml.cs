@@ -297,9 +297,8 @@ namespace Dravovel.MenuGrids
 
         private void CopyProduct_Click(object sender, RoutedEventArgs e)
         {
-            // This clears ProductParts, but the copied parts are added to Parts. Any parts already
-            // in Parts stay and the copies are added after them.
-            Vm.ProductParts.Clear();
+            // The copied parts replace the parts already in Parts.
+            Vm.Parts.Clear();
             var prod = Vm.SelectedToCopy;
             if (prod == null)
             {
@@ -460,7 +459,8 @@ namespace Dravovel.MenuGrids
             }
 
             addProductSizeModal = new("Adja meg a méretet");
-            var _ = addProductSizeModal.ShowDialog();
+            if (addProductSizeModal.ShowDialog() != true)
+                return;
             var addText = addProductSizeModal.GetResult();
             if (addText != null)
             {
@@ -498,7 +498,8 @@ namespace Dravovel.MenuGrids
             }
 
             addProductTypeModal = new("Adja meg a terméktípust");
-            var _ = addProductTypeModal.ShowDialog();
+            if (addProductTypeModal.ShowDialog() != true)
+                return;
             var addText = addProductTypeModal.GetResult();
             if (addText != null)
             {
@@ -638,6 +639,7 @@ namespace Dravovel.MenuGrids
                             // IsEnabled, which makes the part's quantity boxes read-only.
                             pe.SelectedMaterialName = value.Title + (value.Category != null ? " [típus]":"");
                             pe.IsEnabled = value.Category != null;
+                            pe.SelectedMaterial = value.Category == null ? Vm.Materials.FirstOrDefault(m => m.Name == value.Title) : null;
                         }
                     }
                 }

@@ -19,7 +19,7 @@ namespace Dravovel.Modals
 
             // Without an owner, CenterOwner has no window to centre the dialog over.
             this.Owner = App.Current.MainWindow;
-            Vm = new();
+            Vm = new() { Text = "Létrehozandó termékek" };
             this.DataContext = Vm;
 
             SVProductPreview.Content = productList;

@@ -45,6 +45,7 @@ namespace Dravovel.Modals
 
         private void YesClick(object sender, RoutedEventArgs e)
         {
+            DialogResult = true;
             Close();
         }
         /// <summary>
