@@ -343,6 +343,7 @@ namespace Dravovel.MenuGrids
                         loadCategoryProperties(prodCategory);
                         this.Vm.AddedPropsLabel = "A most hozzáadott " + prodCategory.Name + " típus tulajdonságai";
                         this.Vm.EditCategoryText = prodCategory.Name;
+                        this.Vm.EditedCategory = prodCategory;
                     }
                 }
 
