@@ -96,15 +96,14 @@ namespace Dravovel.MenuGrids
                         }
 
                         // Price and Quantity go through their setters, so IsInvalid is computed
-                        // for loaded rows. The product is matched by name, and the first variant
-                        // with that name wins.
+                        // for loaded rows. The product is the ordered variant itself, matched by Id.
                         var productItem = new ProductItem()
                         {
                             Name = product.Name,
                             Index = id++,
                             Price = product.Price,
                             Quantity = product.Quantity,
-                            Product = Vm.Products.FirstOrDefault(x => x.Name != null && x.Name.Equals(product.Name)),
+                            Product = Vm.Products.FirstOrDefault(x => x.Id == product.Product?.Id),
                             OrderedProductId = product.Id,
                             Comment = product.Comment,
                             CategoryName = product?.Product?.ProductCategory?.Name,
@@ -175,7 +174,7 @@ namespace Dravovel.MenuGrids
         {
             if (sender is Button { Parent: StackPanel { Tag: ProductItem product } })
             {
-                ProductItem toDelete = Vm.ProductList?.FirstOrDefault(x => x.Product != null && x.Product.Id == product.Product?.Id);
+                ProductItem toDelete = product;
                 if (toDelete != null)
                 {
                     var modal = new YesNoModal("Biztosan törli a terméket?");
