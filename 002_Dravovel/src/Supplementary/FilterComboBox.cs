@@ -1,13 +1,18 @@
+using System;
 using System.Windows.Controls;
 using System.Windows.Data;
 
 namespace Dravovel.Supplementary
 {
     /// <summary>
-    /// An editable ComboBox that shows only the items whose name holds the typed text.
+    /// An editable ComboBox that shows only the items whose name holds the typed text, within
+    /// whatever filter its items already have.
     /// </summary>
     public class FilterComboBox : ComboBox
     {
+        private Predicate<object>? baseFilter;
+        private Predicate<object>? textFilter;
+
         public FilterComboBox()
         {
             IsEditable = true;
@@ -18,11 +23,14 @@ namespace Dravovel.Supplementary
         protected override void OnKeyUp(System.Windows.Input.KeyEventArgs e)
         {
             base.OnKeyUp(e);
-            var text = Text ?? "";
-            if (SelectedItem != null && GetName(SelectedItem) == text)
+            var view = CollectionViewSource.GetDefaultView(ItemsSource);
+            var text = (Text ?? "").ToLower();
+            if (view == null || (SelectedItem != null && GetName(SelectedItem)?.ToLower() == text))
                 return;
-            CollectionViewSource.GetDefaultView(ItemsSource).Filter = item =>
-                GetName(item)?.ToLower().Contains(text.ToLower()) == true;
+            if (view.Filter != textFilter)
+                baseFilter = view.Filter;
+            textFilter = item => (baseFilter?.Invoke(item) ?? true) && GetName(item)?.ToLower().Contains(text) == true;
+            view.Filter = textFilter;
             IsDropDownOpen = true;
         }
 
