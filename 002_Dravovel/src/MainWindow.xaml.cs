@@ -101,15 +101,10 @@ namespace Dravovel
         }
 
         /// <summary>
-        /// Pushes every binding under grid back to its source, so that validation runs on fields
-        /// never edited. True when nothing under grid has a validation error.
+        /// Pushes every binding under element back to its source, so that validation runs on
+        /// fields never edited. True when nothing under element has a validation error.
         /// </summary>
-        public static bool RevalidateElements(Grid grid)
-        {
-            return Revalidate(grid);
-        }
-
-        private static bool Revalidate(DependencyObject element)
+        public static bool RevalidateElements(DependencyObject element)
         {
             var valid = true;
             var properties = element.GetLocalValueEnumerator();
@@ -121,7 +116,7 @@ namespace Dravovel
             }
             valid &= !Validation.GetHasError(element);
             for (var i = 0; i < VisualTreeHelper.GetChildrenCount(element); i++)
-                valid &= Revalidate(VisualTreeHelper.GetChild(element, i));
+                valid &= RevalidateElements(VisualTreeHelper.GetChild(element, i));
             return valid;
         }
     }

@@ -414,12 +414,8 @@ namespace Dravovel.MenuGrids
 
             foreach (var row in Vm.Rows)
             {
-                var counter = 0;
                 foreach (var dgRow in row.Rows)
                 {
-                    // The counter is the 1-based position of the row within its grid. It is
-                    // incremented before the null check, so skipped rows still use up a number.
-                    counter++;
                     if (dgRow?.Product == null)
                         continue;
 
@@ -494,10 +490,8 @@ namespace Dravovel.MenuGrids
                 {
                     // Each row shows its unit's Index + 1, so a row printing "(3)" looks up the
                     // unit with Index 2 here.
-                    int counter = -1;
                     foreach (var dgRow in row.Rows)
                     {
-                        counter++;
                         // Rows with no ticked label are skipped. A row whose CheckBoxes array is
                         // null is not skipped here and goes on to the checks below.
                         if (dgRow?.CheckBoxes is not null && !dgRow.CheckBoxes.Any(c => c is not null && c.Value is true))

@@ -142,10 +142,8 @@ namespace Dravovel.Modals
                         // Megnyitni
                         var worksheet = db.Worksheets.Include(i => i.OrderedProducts).Include(i => i.WorksheetProducts)
                                           .FirstOrDefault(x => x.WorkSheetNumber != null && x.WorkSheetNumber.Equals(WorksheetNumber));
-                        bool new_worksheet = false;
                         if (worksheet == null)
                         {
-                            new_worksheet = true;
                             worksheet = new Worksheet() { WorkSheetNumber = WorksheetNumber, WorksheetStatus = WorksheetStatus.Waiting,
                                                           OrderedProducts = new List<OrderedProduct>(),
                                                           WorksheetProducts = new List<WorksheetProductEntry>() };
