@@ -71,6 +71,7 @@ namespace Dravovel.MenuGrids
                     // list.
                     Vm.SelectedCustomer = Vm.Customers.FirstOrDefault(x => order.Customer != null && x.Id == order.Customer.Id);
                     Vm.CustomerOrderNr = order?.CustomerNumber;
+                    Vm.ShippingAddress = order?.ShippingAddress;
 
                     var orders =
                         db.OrderedProducts.
@@ -357,6 +358,11 @@ namespace Dravovel.MenuGrids
                 else
                 {
                     order = db.Orders.FirstOrDefault(x => x.Id == ExistingOrder.Id);
+                    order.CustomerNumber = Vm.CustomerOrderNr;
+                    order.BillingAddress = Vm.BillingAddress ?? "";
+                    order.ShippingAddress = Vm.ShippingAddress ?? "";
+                    order.Comment = Vm.Comment ?? "";
+                    order.Date = Vm.OrderDate ?? order.Date;
                     decimal? totalPrice = 0;
 
                     foreach (ProductItem product in Vm.ProductList)
@@ -374,7 +380,8 @@ namespace Dravovel.MenuGrids
                         // Only rows that belong to this order and carry a loaded OrderedProductId
                         // match here. Items added in this session find no row and are inserted in
                         // the else branch.
-                        OrderedProduct ordered = db.OrderedProducts.Include(i => i.OrderedFabrics).FirstOrDefault(x => x.Order.Id == ExistingOrder.Id && x.Id == product.OrderedProductId);
+                        OrderedProduct ordered = db.OrderedProducts.Include(i => i.OrderedFabrics).Include(i => i.ProductInstances).ThenInclude(t => t.ProductLabel).FirstOrDefault(x => x.Order.Id == ExistingOrder.Id && x.Id == product.OrderedProductId);
+                        var orderedProduct = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == product.Product.Id);
                         if (ordered != null)
                         {
                             ordered.Name = product.Product.Name;
@@ -395,11 +402,13 @@ namespace Dravovel.MenuGrids
                             {
                                 ordered.OrderedFabrics.Add(added);
                             }
+
+                            // Units past a lowered quantity go with their labels.
+                            RemoveUnits(db, ordered.ProductInstances.Where(w => w.Index >= (ordered.Quantity ?? 0)));
                         }
                         else
                         {
                             // New product added to an already existing order
-                            var orderedProduct = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == product.Product.Id);
                             if (orderedProduct != null)
                             {
                                 ordered = new OrderedProduct
@@ -428,37 +437,51 @@ namespace Dravovel.MenuGrids
                                 // This save is needed before the label loop because the label text
                                 // includes ordered.Id.
                                 db.SaveChanges();
+                            }
+                        }
 
-                                var productcount = 0;
-                                for (int i = 0; i < ordered.Quantity; i++)
+                        if (ordered != null && orderedProduct != null)
+                        {
+                            var productcount = 0;
+                            for (int i = 0; i < ordered.Quantity; i++)
+                            {
+                                // Each unit the line lacks is added with its labels; existing
+                                // units keep theirs.
+                                if (ordered.ProductInstances?.Any(a => a.Index == i) == true)
                                 {
-                                    foreach (var productProperty in orderedProduct.ProductProperties.ToList())
+                                    productcount += 1;
+                                    continue;
+                                }
+
+                                var unit = new ProductInstance { Index = i, Status = OrderedProductStatus.Waiting, OrderedProduct = ordered };
+                                db.ProductInstances.Add(unit);
+                                foreach (var productProperty in orderedProduct.ProductProperties.ToList())
+                                {
+                                    if (productProperty?.Labels != null && productProperty?.Labels.Count > 0)
                                     {
-                                        if (productProperty?.Labels != null && productProperty?.Labels.Count > 0)
+                                        var labelCount = 0;
+                                        foreach (var label in productProperty.Labels)
                                         {
-                                            var labelCount = 0;
-                                            foreach (var label in productProperty.Labels)
+                                            // The same label scheme as for new orders. The
+                                            // middle number is the unit position 0..Quantity-1,
+                                            // counted by productcount. The ordered product was
+                                            // saved before, so ordered.Id is set.
+                                            var labelText = $"WILULBL-{ordered.Id}-{productcount}-{labelCount}";
+                                            var readyLabel = new ReadyProductLabel
                                             {
-                                                // The same label scheme as for new orders. The
-                                                // middle number is the unit position 0..Quantity-1,
-                                                // counted by productcount. The ordered product was
-                                                // saved above, so ordered.Id is set.
-                                                var labelText = $"WILULBL-{ordered.Id}-{productcount}-{labelCount}";
-                                                var readyLabel = new ReadyProductLabel
-                                                {
-                                                    IsScanned = false,
-                                                    QrText = labelText,
-                                                    OrderedProduct = ordered,
-                                                    ProductLabel = db.ProductLabels.FirstOrDefault(f => f.Id == label.Id),
-                                                };
-                                                db.ReadyProductLabels.Add(readyLabel);
-                                                labelCount += 1;
-                                            }
+                                                IsScanned = false,
+                                                QrText = labelText,
+                                                OrderedProduct = ordered,
+                                                ProductInstance = unit,
+                                                ProductLabel = db.ProductLabels.FirstOrDefault(f => f.Id == label.Id),
+                                            };
+                                            db.ReadyProductLabels.Add(readyLabel);
+                                            labelCount += 1;
                                         }
                                     }
-
-                                    productcount += 1;
                                 }
+
+                                productcount += 1;
                             }
                         }
 
@@ -475,9 +498,10 @@ namespace Dravovel.MenuGrids
                 // product they belong to.
                 foreach (int removeid in removedOrders)
                 {
-                    OrderedProduct orderedProduct = db.OrderedProducts.Include(i => i.OrderedFabrics).FirstOrDefault(x => x.Id == removeid);
+                    OrderedProduct orderedProduct = db.OrderedProducts.Include(i => i.OrderedFabrics).Include(i => i.ProductInstances).ThenInclude(t => t.ProductLabel).FirstOrDefault(x => x.Id == removeid);
                     if (orderedProduct != null)
                     {
+                        RemoveUnits(db, orderedProduct.ProductInstances);
                         if (orderedProduct.OrderedFabrics != null)
                         {
                             foreach (OrderedFabric fabric in orderedProduct.OrderedFabrics)
@@ -498,6 +522,17 @@ namespace Dravovel.MenuGrids
             MainWindow.SetContent(orders.Vm, orders.OrdersGrid);
         }
 
+        /// <summary>
+        /// Deletes the given units of an ordered product with their label records.
+        /// </summary>
+        private static void RemoveUnits(DravovelDb db, IEnumerable<ProductInstance> units)
+        {
+            foreach (var unit in units.ToList())
+            {
+                db.ReadyProductLabels.RemoveRange(unit.ProductLabel);
+                db.ProductInstances.Remove(unit);
+            }
+        }
 
         private void Store_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -646,6 +681,10 @@ namespace Dravovel.MenuGrids
             public string CategoryName { get; set; }
             public string Properties { get; set; }
             public ObservableCollection<Fabric> Fabrics { get; set; }
+            /// <summary>
+            /// The chosen fabrics' names for the fabric cell.
+            /// </summary>
+            public string FabricsText => string.Join("; ", Fabrics?.Select(f => f?.Name) ?? Enumerable.Empty<string>());
             public int FabricCount { get; set; }
         }
 

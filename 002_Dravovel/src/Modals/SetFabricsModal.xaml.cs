@@ -63,8 +63,10 @@ namespace Dravovel.Modals
 						 newItem = new FabricEntry
 						 {
 							 Number = fabcatlist.Count > i ? fabcatlist[i].Name : (i + 1).ToString(),
-							 Category = new FabricCategory() { Id = -1 },
-							 FabricView = new ListCollectionView(Vm.Fabrics)
+							 // No category is chosen yet: the -1 placeholder matches no fabric, so the
+							 // slot lists none until a category is picked.
+							 SelectedCategory = new FabricCategory() { Id = -1 },
+							 FabricView = new ListCollectionView(Vm.Fabrics) { Filter = item => item is Fabric fabric && fabric.Category?.Id == -1 }
 						 };
 					 }
 					 Vm.FabricList.Add(newItem);
