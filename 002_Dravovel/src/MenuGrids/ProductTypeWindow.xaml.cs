@@ -65,12 +65,7 @@ namespace Dravovel.MenuGrids
                 }
 
                 Vm.PropertyGroups = new ObservableCollection<ProductPropertyGroup>();
-                // Groups are loaded in Priority order, which initGroupPriorities relies on when
-                // renumbering.
-                foreach (ProductPropertyGroup g in db.ProductPropertyGroups.Where(x => true).OrderBy(o => o.Priority))
-                {
-                    Vm.PropertyGroups.Add(g);
-                }
+                loadGroupOrder(db);
 
                 Vm.Groups = new ObservableCollection<ProductTypeWindow.GroupItem>();
                 Vm.SelectedProperties = new ObservableCollection<CheckComboEntry>();
@@ -192,6 +187,21 @@ namespace Dravovel.MenuGrids
                     }
                 }
             });
+        }
+
+        /// <summary>
+        /// This refills the group order list from the database, after every change to the groups,
+        /// so Fel/Le write back current rows only.
+        /// </summary>
+        private void loadGroupOrder(DravovelDb db)
+        {
+            Vm.PropertyGroups.Clear();
+            // Groups are loaded in Priority order, which initGroupPriorities relies on when
+            // renumbering.
+            foreach (ProductPropertyGroup g in db.ProductPropertyGroups.Where(x => true).OrderBy(o => o.Priority))
+            {
+                Vm.PropertyGroups.Add(g);
+            }
         }
 
         private void LoadProperties(DravovelDb db, ObservableCollection<CheckComboEntry> coll)
@@ -643,6 +653,7 @@ namespace Dravovel.MenuGrids
                     ProductPropertyGroup temp = new ProductPropertyGroup() { Name = add, AffectsPrice = affectsPrice ?? false };
                     db.ProductPropertyGroups.Add(temp);
                     db.SaveChanges();
+                    loadGroupOrder(db);
 
                     // The Viewbox Tag is AvailableProps or AddedProps, depending on which "+ új
                     // tulajdonság" was clicked, so the new group lands in that list. A group added
@@ -693,10 +704,17 @@ namespace Dravovel.MenuGrids
 
                         if (property.PropertyGroup != null)
                         {
-                            // Remove attaches this instance from an earlier context and marks it
-                            // deleted.
+                            // The group's values and their labels go first, as the database
+                            // keeps no value without its group. Remove attaches the group
+                            // instance from an earlier context and marks it deleted.
+                            foreach (ProductProperty value in db.ProductProperties.Include(i => i.Labels).Where(w => w.Group.Id == property.PropertyGroup.Id).ToList())
+                            {
+                                db.ProductLabels.RemoveRange(value.Labels);
+                                db.ProductProperties.Remove(value);
+                            }
                             db.ProductPropertyGroups.Remove(property.PropertyGroup);
                             db.SaveChanges();
+                            loadGroupOrder(db);
                         }
                     }
                 });
@@ -734,6 +752,7 @@ namespace Dravovel.MenuGrids
                                 group.Name = rename;
                                 group.AffectsPrice = affectsPrice ?? false;
                                 db.SaveChanges();
+                                loadGroupOrder(db);
                             }
 
                             // Both lists receive the instance just saved, so they hold the new
