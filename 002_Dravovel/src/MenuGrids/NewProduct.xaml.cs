@@ -62,9 +62,8 @@ namespace Dravovel.MenuGrids
                 }
                 else
                 {
-                    // Unchecking a size removes its column and its addedSizes entry, but the
-                    // Quantities already on the parts are left as they are. After this, Quantities
-                    // and addedSizes can differ in length or fall out of order.
+                    // Unchecking a size removes its column, its addedSizes entry and its row on
+                    // every part, so Quantities and addedSizes stay in step.
                     foreach (var column in parentClass.dgProductParts.Columns)
                     {
                         // Size columns are found by the ProductSize stored on the column in
@@ -74,8 +73,7 @@ namespace Dravovel.MenuGrids
                         {
                             if (ps1.Id == cb.SizeId)
                             {
-                                parentClass.dgProductParts.Columns.Remove(column);
-                                parentClass.addedSizes.Remove(ps1);
+                                parentClass.RemoveColumn(ps1);
                                 break;
                             }
                         }
@@ -215,6 +213,7 @@ namespace Dravovel.MenuGrids
             if (!Vm.HasErrors)
             {
                 bool success = false;
+                Product? saved = null;
                 try
                 {
                     Helpers.DbAction((db) =>
@@ -254,6 +253,7 @@ namespace Dravovel.MenuGrids
                                 var pps = new ProductPartSize();
                                 pps.ProductPart = prodPart;
                                 pps.ProductSize = db.ProductSizes.Where(x => x.Id == addedSizes[i].Id).FirstOrDefault();
+                                pps.Quantity = part.Quantities[i].Quantity;
                                 ProductPartSize ppss = pps;
                                 // This keeps each size only once in the product's size list, even
                                 // when several parts use it. Contains compares by reference, so it
@@ -276,6 +276,7 @@ namespace Dravovel.MenuGrids
                         };
                         db.Products.Add(prod);
                         db.SaveChanges();
+                        saved = prod;
                         success = true;
                     });
                 }
@@ -284,13 +285,13 @@ namespace Dravovel.MenuGrids
                     MessageBox.Show("Hiba az új termék hozzáadásakor");
                 }
 
-                // The view only switches to the product list after SaveChanges returns. If
-                // anything throws inside DbAction, success stays false and the form stays open
-                // with its input.
+                // The view only switches to the new product's details, whose Back leads to the
+                // product list, after SaveChanges returns. If anything throws inside DbAction,
+                // success stays false and the form stays open with its input.
                 if (success)
                 {
-                    var prl = new ProductList();
-                    MainWindow.SetContent(prl.Vm, prl.ProductListGrid);
+                    var details = new ProductDetails(saved, true);
+                    MainWindow.SetContent(details.Vm, details.ProductDetailsGrid);
                 }
             }
         }
@@ -307,8 +308,8 @@ namespace Dravovel.MenuGrids
             Helpers.DbAction((db) =>
             {
                 // The copy takes the source product's name and parts, with the price formatted as
-                // N2 and the material matched by Id. Quantities are not copied, so the copied
-                // parts get no rows for any size columns already added.
+                // N2 and the material matched by Id. Quantities are not copied: the copied parts
+                // get a zero row for each size column already added.
                 Vm.Name = prod?.Name;
                 var selectedProduct = db.Products.Include(i => i.Type).FirstOrDefault(x => x.Id == prod.Id);
                 foreach (var part in db.ProductParts.Include(i => i.Product).Include(i => i.Material).Where(w => w.Product.Id == prod.Id))
@@ -319,6 +320,7 @@ namespace Dravovel.MenuGrids
                         ShortName = part.ShortName,
                         UnitPrice = part.UnitPrice.ToString("N2"),
                         SelectedMaterial = Vm.Materials.FirstOrDefault(i => i?.Id == part?.Material?.Id),
+                        Quantities = new ObservableCollection<Row>(addedSizes.Select(s => new Row())),
                     });
                 }
             });
@@ -443,7 +445,43 @@ namespace Dravovel.MenuGrids
             column1.CellTemplate = dtTemplate;
             dgProductParts.Columns.Add(column1);
             addedSizes.Add(ps);
+            // Parts that have no row for this size yet get a zero one.
+            foreach (var part in Vm.Parts)
+            {
+                while (part.Quantities.Count <= ix)
+                {
+                    part.Quantities.Add(new Row());
+                }
+            }
 
+            updateSizeText();
+        }
+
+        /// <summary>
+        /// Removes a size's column and its row on every part. The columns after it bind to
+        /// shifted indexes, so they are built again.
+        /// </summary>
+        private void RemoveColumn(ProductSize ps)
+        {
+            int ix = addedSizes.IndexOf(ps);
+            foreach (var part in Vm.Parts)
+            {
+                if (part.Quantities.Count > ix)
+                {
+                    part.Quantities.RemoveAt(ix);
+                }
+            }
+
+            var later = addedSizes.Skip(ix + 1).ToList();
+            foreach (var column in dgProductParts.Columns.Where(c => c.GetValue(Attached.ButtonDataProperty) is ProductSize s && addedSizes.IndexOf(s) >= ix).ToList())
+            {
+                dgProductParts.Columns.Remove(column);
+            }
+            addedSizes.RemoveRange(ix, addedSizes.Count - ix);
+            foreach (var size in later)
+            {
+                AddColumn(size);
+            }
             updateSizeText();
         }
 
@@ -459,9 +497,7 @@ namespace Dravovel.MenuGrids
             }
 
             addProductSizeModal = new("Adja meg a méretet");
-            if (addProductSizeModal.ShowDialog() != true)
-                return;
-            var addText = addProductSizeModal.GetResult();
+            var addText = addProductSizeModal.ShowDialog() == true ? addProductSizeModal.GetResult() : null;
             if (addText != null)
             {
                 // The duplicate check compares the exact, case-sensitive text against the listed
@@ -498,9 +534,7 @@ namespace Dravovel.MenuGrids
             }
 
             addProductTypeModal = new("Adja meg a terméktípust");
-            if (addProductTypeModal.ShowDialog() != true)
-                return;
-            var addText = addProductTypeModal.GetResult();
+            var addText = addProductTypeModal.ShowDialog() == true ? addProductTypeModal.GetResult() : null;
             if (addText != null)
             {
                 // Types are stored as ProductType, but the list entry's Data is not a

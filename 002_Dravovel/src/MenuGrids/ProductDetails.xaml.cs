@@ -24,6 +24,10 @@ namespace Dravovel.MenuGrids
         /// starting at 0.
         /// </summary>
         int columnCount = 0;
+        /// <summary>
+        /// The sizes of the size columns, in column order; Save writes them and their quantities.
+        /// </summary>
+        private List<ProductSize> columnSizes = new List<ProductSize>();
 
         public ViewModel Vm;
 
@@ -169,9 +173,8 @@ namespace Dravovel.MenuGrids
             // Modal elindítása
             SizeModal sizeModal = new SizeModal(Vm.Product.ProductSizes);
             // ShowDialog blocks until the modal closes, so the result is read only after the user
-            // has finished choosing.
-            sizeModal.ShowDialog();
-            ProductSize selected = sizeModal.GetResult();
+            // has finished choosing; a cancelled dialog adds nothing.
+            ProductSize selected = sizeModal.ShowDialog() == true ? sizeModal.GetResult() : null;
 
             
             // Ha a modalban kiválasztottunk a c#db-ból egy méretet amit vissza fog adni a getResult, akkor az kerüljön hozzáadásra a termékhez
@@ -187,7 +190,7 @@ namespace Dravovel.MenuGrids
                 if (selectedProduct != null)
                 {
                     // Hozzáadjuk a kiválasztott méretet a termékhez
-                    selectedProduct.ProductSizes.Add(selected);
+                    selectedProduct.ProductSizes.Add(db.ProductSizes.Find(selected.Id));
 
                     // Közvetett műveltjük az adatbázisban is az egészet
                     db.SaveChanges();
@@ -197,6 +200,11 @@ namespace Dravovel.MenuGrids
 
             }, NoLogging: false);
                 // A kiválasztott méret oszlopként is megjelenik
+                Vm.Product.ProductSizes.Add(selected);
+                foreach (var entry in Vm.PartEntries)
+                {
+                    entry.Quantities.Add(0);
+                }
                 AddColumn(selected);
             }
             
@@ -262,18 +270,67 @@ namespace Dravovel.MenuGrids
                 CellTemplate = dt
             };
 
+            dtc.SetValue(Attached.ButtonDataProperty, ps);
             dgProductParts.Columns.Add(dtc);
+            columnSizes.Add(ps);
 
             // Incrementálja az oszlopszámlálót
             columnCount++;
         }
 
+        /// <summary>
+        /// The parts' materials and material quantities are set in PartsModal, which saves them.
+        /// </summary>
+        private void Parts_Click(object sender, RoutedEventArgs e)
+        {
+            new PartsModal(Vm.Product.Name, Vm.ProductParts.ToList()) { Owner = MainWindow.Mw }.ShowDialog();
+            for (int i = 0; i < Vm.PartEntries.Count; i++)
+            {
+                Vm.PartEntries[i].SelectedMaterial = Vm.Materials.FirstOrDefault(x => x.Id == Vm.ProductParts[i].Material?.Id);
+            }
+            dgProductParts.Items.Refresh();
+        }
+
+        /// <summary>
+        /// Writes the parts' names and per-size quantities, and the product's sizes as the columns
+        /// stand.
+        /// </summary>
         private void Save_Click(object sender, RoutedEventArgs e)
         {
+            Helpers.DbAction(db =>
+            {
+                var product = db.Products.Include(i => i.ProductSizes).FirstOrDefault(x => x.Id == Vm.Product.Id);
+                if (product == null)
+                {
+                    return;
+                }
 
-       
+                var sizes = columnSizes.Select(s => db.ProductSizes.Find(s.Id)).ToList();
+                foreach (var old in product.ProductSizes.Where(w => !sizes.Contains(w)).ToList())
+                {
+                    product.ProductSizes.Remove(old);
+                }
+                foreach (var size in sizes.Where(w => !product.ProductSizes.Contains(w)))
+                {
+                    product.ProductSizes.Add(size);
+                }
 
+                // PartEntries were built from ProductParts in the same order.
+                for (int i = 0; i < Vm.PartEntries.Count; i++)
+                {
+                    var entry = Vm.PartEntries[i];
+                    var part = db.ProductParts.Include(p => p.ProductPartSizes).First(p => p.Id == Vm.ProductParts[i].Id);
+                    part.Name = entry.Name;
+                    part.ShortName = entry.ShortName;
+                    db.ProductPartSizes.RemoveRange(part.ProductPartSizes);
+                    for (int j = 0; j < sizes.Count; j++)
+                    {
+                        db.ProductPartSizes.Add(new ProductPartSize { ProductPart = part, ProductSize = sizes[j], Quantity = entry.Quantities[j] });
+                    }
+                }
 
+                db.SaveChanges();
+            }, NoLogging: false);
         }
 
         private void DeleteColumn_Click(object sender, RoutedEventArgs e)
@@ -284,6 +341,29 @@ namespace Dravovel.MenuGrids
             if (selectedButton != null)
             {
                 ProductSize ps = (ProductSize)selectedButton.GetValue(Attached.ButtonDataProperty);
+                // The size leaves the columns and every part's quantities; Save writes it. The
+                // remaining size columns are built again so each binds its own index.
+                int ix = columnSizes.IndexOf(ps);
+                if (ix < 0)
+                {
+                    return;
+                }
+                foreach (var entry in Vm.PartEntries)
+                {
+                    entry.Quantities.RemoveAt(ix);
+                }
+                var remaining = columnSizes.Where(w => w != ps).ToList();
+                foreach (var column in dgProductParts.Columns.Where(c => c.GetValue(Attached.ButtonDataProperty) is ProductSize).ToList())
+                {
+                    dgProductParts.Columns.Remove(column);
+                }
+                columnSizes.Clear();
+                columnCount = 0;
+                Vm.Product.ProductSizes.Remove(ps);
+                foreach (var size in remaining)
+                {
+                    AddColumn(size);
+                }
             }
         }
 

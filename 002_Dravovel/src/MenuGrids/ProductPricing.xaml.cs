@@ -130,33 +130,50 @@ namespace Dravovel.MenuGrids
         /// </summary>
         public static DateTime Tomorrow { get => DateTime.Today.AddDays(1); }
 
+        /// <summary>
+        /// Every product of each ticked type gets its price raised from the chosen date: by the
+        /// percentage or by the amount. A product without a price, or unreadable input, gives a
+        /// zero price, which changes nothing.
+        /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            int changed = 0;
             Helpers.DbAction(db =>
             {
                 foreach (var item in Vm.PricingEntries.Where(x => x.IsSelected))
                 {
-                    decimal newPrice = decimal.Zero;
+                    foreach (var product in db.ProductExs.Where(w => w.ProductCategory.Id == item.ProductType.Id).ToList())
+                    {
+                        decimal newPrice = decimal.Zero;
 
-                    // Each mode is tested on its own. Null or empty text skips that mode.
-                    if (Vm.IsRadio && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
-                    {
-                        // Parsing uses the current culture's decimal separator.
-                        if (!decimal.TryParse(Vm.RisePercent, out decimal change))
+                        // Each mode is tested on its own. Null or empty text skips that mode.
+                        if (Vm.IsRadio && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
                         {
+                            // Parsing uses the current culture's decimal separator.
+                            if (!decimal.TryParse(Vm.RisePercent, out decimal change))
+                            {
+                            }
+                            else
+                            {
+                                newPrice = (product.Price ?? 0) * (1 + change / 100);
+                            }
                         }
-                        else
+                        if (Vm.IsRadio2 && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
                         {
+                            if (!decimal.TryParse(Vm.RiseFixed, out decimal change))
+                            {
+                            }
+                            else
+                            {
+                                newPrice = product.Price.HasValue ? product.Price.Value + change : 0;
+                            }
                         }
-                    }
-                    if (Vm.IsRadio2 && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
-                    {
-                        if (!decimal.TryParse(Vm.RiseFixed, out decimal change))
+
+                        if (newPrice != 0)
                         {
+                            changed++;
                         }
-                        else
-                        {
-                        }
+                        setPrice(db, product, newPrice, Vm.ChangeDate);
                     }
                 }
                 // All changes in the loop are saved together once it ends.
@@ -165,10 +182,10 @@ namespace Dravovel.MenuGrids
 
             });
             // BeginInvoke queues the message, so it appears after this handler returns.
-            Dispatcher.BeginInvoke(new Action(() => MessageBox.Show("Az árakat sikeresen frissítettem.")));
+            Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(changed > 0 ? "Az árakat sikeresen frissítettem." : "Egyetlen ár sem változott.")));
         }
 
-        private void setPrice(DravovelDb db, Product product, decimal newPrice, DateTime validFrom)
+        private void setPrice(DravovelDb db, ProductEx2 product, decimal newPrice, DateTime validFrom)
         {
             // A zero price adds no record.
             if (newPrice != 0)
@@ -176,12 +193,15 @@ namespace Dravovel.MenuGrids
                 var record = new PriceRecord
                 {
                     Price = newPrice,
-                    ValidFrom = DateTime.Now,
+                    ValidFrom = validFrom,
+                    ProductEx = product,
                 };
                 db.PriceRecords.Add(record);
-                // Only the calendar date is compared, so the time of day is ignored.
+                // Only the calendar date is compared, so the time of day is ignored. A change from
+                // today is the product's price at once.
                 if (Vm.ChangeDate.Date == DateTime.Now.Date)
                 {
+                    product.Price = newPrice;
                 }
 
                 db.SaveChanges();

@@ -55,8 +55,24 @@ namespace Dravovel.Modals
         }
 
 
+        /// <summary>
+        /// Closing saves each part's material and material quantity.
+        /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            Supplementary.Helpers.DbAction(db =>
+            {
+                foreach (var part in Vm.ProductParts)
+                {
+                    var stored = db.ProductParts.Include(i => i.Material).FirstOrDefault(x => x.Id == part.Id);
+                    if (stored != null)
+                    {
+                        stored.Material = part.Material == null ? null : db.Materials.Find(part.Material.Id);
+                        stored.MaterialQuantity = part.MaterialQuantity;
+                    }
+                }
+                db.SaveChanges();
+            });
             Close();
         }
     }

@@ -4,8 +4,9 @@ using System.Windows.Controls;
 namespace Dravovel.Supplementary
 {
     /// <summary>
-    /// A ComboBox whose entry with no Data (the "add new ..." entry) raises ExtraItemSelected
-    /// instead of staying selected. Tag carries the caller's key, such as a group id.
+    /// A ComboBox whose entry with no Data (the "add new ..." entry; among sizes, the one with no
+    /// SizeId either) raises ExtraItemSelected instead of staying selected. Tag carries the
+    /// caller's key, such as a group id.
     /// </summary>
     public class ExtendedComboBox : ComboBox
     {
@@ -13,7 +14,7 @@ namespace Dravovel.Supplementary
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
-            if (SelectedItem is ExtendedComboEntry { Data: null })
+            if (SelectedItem is ExtendedComboEntry { Data: null } or CheckComboEntry { Data: null, SizeId: 0 })
             {
                 SelectedItem = e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null;
                 ExtraItemSelected?.Invoke(this, EventArgs.Empty);
