@@ -55,7 +55,7 @@ namespace Dravovel.MenuGrids
                 Vm.ProductList = new();
                 // The products are only used for display and matching, so they are not tracked.
                 Vm.Products =
-                    db.ProductExs.Include(i => i.ProductCategory).Include(i => i.BaseProduct).ThenInclude(t => t.FabricCategoryItems).Include(i => i.ProductProperties).ThenInclude(t => t.Group).AsNoTracking().ToList();
+                    db.ProductExs.Include(i => i.ProductCategory).Include(i => i.BaseProduct).ThenInclude(t => t.FabricCategoryItems).Include(i => i.ProductProperties).ThenInclude(t => t.Group).Include(i => i.PriceRecords).AsNoTracking().ToList();
 
                 if (existing != null)
                 {
@@ -915,6 +915,9 @@ namespace Dravovel.MenuGrids
                                 FabricPriority = highestFabric.Category.Priority,
                             };
                             db.PriceRecords.Add(priceNew);
+                            // The row's product keeps the new record too, so a later focus loss
+                            // finds it.
+                            currentlyEdited.Product.PriceRecords?.Add(priceNew);
                         }
                     }
 
