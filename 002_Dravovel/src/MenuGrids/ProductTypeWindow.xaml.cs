@@ -603,16 +603,16 @@ namespace Dravovel.MenuGrids
                 Helpers.DbAction((db) =>
                 {
                     // Labels are deleted before the value so that no label is left pointing at it.
-                    // The list is the value's Labels collection as it was loaded, not filtered by
-                    // type. The value itself disappears from every type. ToList takes a copy
-                    // before the loop deletes, and Remove attaches these instances from an earlier
-                    // context and marks them deleted.
-                    var temp = productProperty.Property.Labels.ToList();
+                    // The value is read again with all its labels, including those typed since
+                    // the panel was loaded, not filtered by type. The value itself disappears
+                    // from every type. ToList takes a copy before the loop deletes.
+                    var stored = db.ProductProperties.Include(i => i.Labels).FirstOrDefault(x => x.Id == productProperty.Property.Id);
+                    var temp = stored?.Labels?.ToList() ?? new List<ProductLabel>();
                     foreach (var v in temp)
                     {
                         db.Remove(v);
                     }
-                    db.ProductProperties.Remove(productProperty.Property);
+                    if (stored != null) db.ProductProperties.Remove(stored);
                     db.SaveChanges();
                     // The row leaves the screen only after SaveChanges has returned.
                     propentry.Properties.Remove(productProperty);
