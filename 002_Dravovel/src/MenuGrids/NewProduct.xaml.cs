@@ -273,6 +273,8 @@ namespace Dravovel.MenuGrids
                             Prop1 = Vm.SelectedProp1 != null ? Vm.SelectedProp1.Index : -1,
                             Prop2 = Vm.SelectedProp2 != null ? Vm.SelectedProp2.Index : -1,
                             ProductSizes = sizes,
+                            // A type made here (a ProductType) is the product's type.
+                            Type = Vm.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type } ? db.ProductTypes.Find(type.Id) : null,
                         };
                         db.Products.Add(prod);
                         db.SaveChanges();
