@@ -442,14 +442,12 @@ namespace Dravovel.MenuGrids
 
                         if (ordered != null && orderedProduct != null)
                         {
-                            var productcount = 0;
                             for (int i = 0; i < ordered.Quantity; i++)
                             {
                                 // Each unit the line lacks is added with its labels; existing
                                 // units keep theirs.
                                 if (ordered.ProductInstances?.Any(a => a.Index == i) == true)
                                 {
-                                    productcount += 1;
                                     continue;
                                 }
 
@@ -463,10 +461,10 @@ namespace Dravovel.MenuGrids
                                         foreach (var label in productProperty.Labels)
                                         {
                                             // The same label scheme as for new orders. The
-                                            // middle number is the unit position 0..Quantity-1,
-                                            // counted by productcount. The ordered product was
-                                            // saved before, so ordered.Id is set.
-                                            var labelText = $"WILULBL-{ordered.Id}-{productcount}-{labelCount}";
+                                            // middle number is the unit position 0..Quantity-1.
+                                            // The ordered product was saved before, so ordered.Id
+                                            // is set.
+                                            var labelText = $"WILULBL-{ordered.Id}-{i}-{labelCount}";
                                             var readyLabel = new ReadyProductLabel
                                             {
                                                 IsScanned = false,
@@ -480,8 +478,6 @@ namespace Dravovel.MenuGrids
                                         }
                                     }
                                 }
-
-                                productcount += 1;
                             }
                         }
 

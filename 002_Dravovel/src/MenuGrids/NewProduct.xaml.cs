@@ -468,10 +468,7 @@ namespace Dravovel.MenuGrids
             int ix = addedSizes.IndexOf(ps);
             foreach (var part in Vm.Parts)
             {
-                if (part.Quantities.Count > ix)
-                {
-                    part.Quantities.RemoveAt(ix);
-                }
+                part.Quantities.RemoveAt(ix);
             }
 
             var later = addedSizes.Skip(ix + 1).ToList();

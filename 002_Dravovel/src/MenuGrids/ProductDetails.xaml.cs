@@ -249,7 +249,7 @@ namespace Dravovel.MenuGrids
 
 
             // Gombok megnevezése / handlereknek adjuk át a gombbal együtt
-            handler += DeleteColumn_Click;
+            handler = DeleteColumn_Click;
 
             buttonDelete.AddHandler(Button.ClickEvent, handler);
 
@@ -344,10 +344,6 @@ namespace Dravovel.MenuGrids
                 // The size leaves the columns and every part's quantities; Save writes it. The
                 // remaining size columns are built again so each binds its own index.
                 int ix = columnSizes.IndexOf(ps);
-                if (ix < 0)
-                {
-                    return;
-                }
                 foreach (var entry in Vm.PartEntries)
                 {
                     entry.Quantities.RemoveAt(ix);

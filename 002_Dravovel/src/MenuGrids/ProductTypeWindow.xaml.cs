@@ -612,7 +612,10 @@ namespace Dravovel.MenuGrids
                     {
                         db.Remove(v);
                     }
-                    if (stored != null) db.ProductProperties.Remove(stored);
+                    if (stored != null)
+                    {
+                        db.ProductProperties.Remove(stored);
+                    }
                     db.SaveChanges();
                     // The row leaves the screen only after SaveChanges has returned.
                     propentry.Properties.Remove(productProperty);
