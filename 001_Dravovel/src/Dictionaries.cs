@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Dravovel.Models;
 
 namespace Dravovel
@@ -6,7 +8,8 @@ namespace Dravovel
     public class Dictionaries
     {
         /// <summary>
-        /// All these fields are static and null until assigned, so a lookup before that throws.
+        /// The Hevero and Franciaagy fields hold their enums' member names. Kanape, Sarokulo and
+        /// Matrac have no value names, so their fields stay null and a lookup in them throws.
         /// FranciaagyProp1String is keyed by int, not by its enum, so enum values must be cast.
         /// </summary>
         public static Dictionary<HeveroProp1, string> HeveroProp1String;
@@ -16,5 +19,13 @@ namespace Dravovel
         public static Dictionary<int, string> KanapeProp1String;
         public static Dictionary<int, string> SarokuloProp1String;
         public static Dictionary<int, string> MatracProp1String;
+
+        static Dictionaries()
+        {
+            HeveroProp1String = Enum.GetValues<HeveroProp1>().ToDictionary(v => v, v => v.ToString());
+            HeveroProp2String = Enum.GetValues<HeveroProp2>().ToDictionary(v => v, v => v.ToString());
+            FranciaagyProp1String = Enum.GetValues<FranciaagyProp1>().ToDictionary(v => (int)v, v => v.ToString());
+            FranciaagyProp2String = Enum.GetValues<FranciaagyProp2>().ToDictionary(v => v, v => v.ToString());
+        }
     }
 }

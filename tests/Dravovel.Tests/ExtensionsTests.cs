@@ -25,5 +25,13 @@ namespace Dravovel.Tests
             Assert.Equal(HeveroProp1.Balos, "7".ToEnum<HeveroProp1>());
             Assert.Equal(ProdType.Sarok, 50.ToEnum<ProdType>());
         }
+
+        [Fact]
+        public void PropValueNamesAreKeyedByTheValueThatIsSaved()
+        {
+            Assert.Equal("LabvegrolNyilo", Dictionaries.HeveroProp1String[(HeveroProp1)2]);
+            Assert.Equal("Takaros", Dictionaries.FranciaagyProp1String[(int)FranciaagyProp1.Takaros]);
+            Assert.Equal(4, Dictionaries.HeveroProp2String.Count);
+        }
     }
 }

@@ -24,6 +24,7 @@ namespace Dravovel.MenuGrids
         private RoutedEventHandler handler;
         private int SelectedProductTypeEx;
         private DataGrid? editedGrid;
+        private ProductType? copiedType;
 
         public class GroupItem
         {
@@ -273,8 +274,10 @@ namespace Dravovel.MenuGrids
                             Prop1 = Vm.SelectedProp1 != null ? Vm.SelectedProp1.Index : -1,
                             Prop2 = Vm.SelectedProp2 != null ? Vm.SelectedProp2.Index : -1,
                             ProductSizes = sizes,
-                            // A type made here (a ProductType) is the product's type.
-                            Type = Vm.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type } ? db.ProductTypes.Find(type.Id) : null,
+                            // A type made here (a ProductType) is the product's type, else the
+                            // copied product's type, whose ProdType the Prop1/Prop2 lists follow.
+                            Type = Vm.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type } ? db.ProductTypes.Find(type.Id)
+                                : copiedType != null ? db.ProductTypes.Find(copiedType.Id) : null,
                         };
                         db.Products.Add(prod);
                         db.SaveChanges();
@@ -309,11 +312,14 @@ namespace Dravovel.MenuGrids
             }
             Helpers.DbAction((db) =>
             {
-                // The copy takes the source product's name and parts, with the price formatted as
+                // The copy takes the source product's name, type, Prop1/Prop2 and parts, with the
+                // price formatted as
                 // N2 and the material matched by Id. Quantities are not copied: the copied parts
                 // get a zero row for each size column already added.
                 Vm.Name = prod?.Name;
                 var selectedProduct = db.Products.Include(i => i.Type).FirstOrDefault(x => x.Id == prod.Id);
+                copiedType = selectedProduct?.Type;
+                LoadProps(copiedType?.ProdType, selectedProduct);
                 foreach (var part in db.ProductParts.Include(i => i.Product).Include(i => i.Material).Where(w => w.Product.Id == prod.Id))
                 {
                     Vm.Parts.Add(new()
@@ -593,6 +599,36 @@ namespace Dravovel.MenuGrids
 
         }
 
+        /// <summary>
+        /// Prop1/Prop2 list the value names of a Hevero or Franciaagy type by the int that is
+        /// saved; any other type hides the pickers. A copied product's own values are selected.
+        /// </summary>
+        private void LoadProps(ProdType? prodType, Product? copied)
+        {
+            var (prop1, prop2) = prodType switch
+            {
+                ProdType.Hevero => (Dictionaries.HeveroProp1String.ToDictionary(d => (int)d.Key, d => d.Value),
+                                    Dictionaries.HeveroProp2String.ToDictionary(d => (int)d.Key, d => d.Value)),
+                ProdType.Franciaagy => (Dictionaries.FranciaagyProp1String,
+                                        Dictionaries.FranciaagyProp2String.ToDictionary(d => (int)d.Key, d => d.Value)),
+                _ => (new Dictionary<int, string>(), new Dictionary<int, string>()),
+            };
+            Vm.Prop1Strings!.Clear();
+            Vm.Prop2Strings!.Clear();
+            foreach (var p in prop1)
+            {
+                Vm.Prop1Strings.Add(new PropEntry { Index = p.Key, Name = p.Value });
+            }
+            foreach (var p in prop2)
+            {
+                Vm.Prop2Strings.Add(new PropEntry { Index = p.Key, Name = p.Value });
+            }
+            Vm.SelectedProp1 = Vm.Prop1Strings.FirstOrDefault(p => p.Index == copied?.Prop1);
+            Vm.SelectedProp2 = Vm.Prop2Strings.FirstOrDefault(p => p.Index == copied?.Prop2);
+            Vm.PropsVisibility = Vm.Prop1Strings.Count > 0;
+            Vm.Prop2Visibility = Vm.Prop2Strings.Count > 0;
+        }
+
         private void LoadPropertyGroups(int productId)
         {
             // -1 is a "nothing selected" value that skips loading. The field starts at 0, so
@@ -638,6 +674,10 @@ namespace Dravovel.MenuGrids
             {
                 SelectedProductTypeEx = vt.Id;
                 LoadPropertyGroups(vt.Id);
+            }
+            else if (Vm?.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type })
+            {
+                LoadProps(type.ProdType, null);
             }
         }
 
