@@ -440,7 +440,7 @@ namespace Dravovel.MenuGrids
                         if (editedCategory.Properties != null && editedCategory.Properties.Contains(prop))
                         {
                             ObservableCollection<PropertyWithLabel> props = new ObservableCollection<PropertyWithLabel>();
-                            foreach (ProductProperty p in db.ProductProperties.Include(i => i.Labels).Where(x => x.Group != null && x.Group.Id == prop.Id).ToList())
+                            foreach (ProductProperty p in db.ProductProperties.Include(i => i.Labels).ThenInclude(t => t.Category).Where(x => x.Group != null && x.Group.Id == prop.Id).ToList())
                             {
                                 // A value can carry different labels for each type, so only labels
                                 // of this category are kept. Label1..Label3 come from Index 0..2,
@@ -708,14 +708,18 @@ namespace Dravovel.MenuGrids
                         if (property.PropertyGroup != null)
                         {
                             // The group's values and their labels go first, as the database
-                            // keeps no value without its group. Remove attaches the group
-                            // instance from an earlier context and marks it deleted.
+                            // keeps no value without its group. The group is the one this
+                            // context loads, so no object of an earlier context is attached.
                             foreach (ProductProperty value in db.ProductProperties.Include(i => i.Labels).Where(w => w.Group.Id == property.PropertyGroup.Id).ToList())
                             {
                                 db.ProductLabels.RemoveRange(value.Labels);
                                 db.ProductProperties.Remove(value);
                             }
-                            db.ProductPropertyGroups.Remove(property.PropertyGroup);
+                            ProductPropertyGroup? stored = db.ProductPropertyGroups.FirstOrDefault(x => x.Id == property.PropertyGroup.Id);
+                            if (stored != null)
+                            {
+                                db.ProductPropertyGroups.Remove(stored);
+                            }
                             db.SaveChanges();
                             loadGroupOrder(db);
                         }
