@@ -47,6 +47,23 @@ namespace Dravovel.Tests
         }
 
         [Fact]
+        public void PricesReadBackWithTwoDecimals()
+        {
+            int id;
+            using (var db = Database.Fresh())
+            {
+                var record = new PriceRecord { Price = 1234.5m, ValidFrom = DateTime.Now, FabricPriority = 1 };
+                db.PriceRecords.Add(record);
+                db.SaveChanges();
+                id = record.Id;
+            }
+            using (var db = Database.Fresh())
+            {
+                Assert.Equal("1234.50", db.PriceRecords.Single(r => r.Id == id).Price.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            }
+        }
+
+        [Fact]
         public void DbActionRunsItsActionOnALiveContext()
         {
             Database.Fresh().Dispose();

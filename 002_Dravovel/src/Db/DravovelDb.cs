@@ -56,6 +56,8 @@ namespace Dravovel.Db
             // The models were written without nullable annotations: only [Required] makes a column required.
             configurationBuilder.Conventions.Remove(typeof(NonNullableReferencePropertyConvention));
             configurationBuilder.Conventions.Remove(typeof(NonNullableNavigationConvention));
+            // Prices and quantities are stored as decimal(18,2).
+            configurationBuilder.Properties<decimal>().HavePrecision(18, 2);
         }
     }
 }

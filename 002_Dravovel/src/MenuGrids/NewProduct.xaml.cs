@@ -303,13 +303,13 @@ namespace Dravovel.MenuGrids
 
         private void CopyProduct_Click(object sender, RoutedEventArgs e)
         {
-            // The copied parts replace the parts already in Parts.
-            Vm.Parts.Clear();
             var prod = Vm.SelectedToCopy;
             if (prod == null)
             {
                 return;
             }
+            // The copied parts replace the parts already in Parts.
+            Vm.Parts.Clear();
             Helpers.DbAction((db) =>
             {
                 // The copy takes the source product's name, type, Prop1/Prop2 and parts, with the
@@ -328,6 +328,7 @@ namespace Dravovel.MenuGrids
                         ShortName = part.ShortName,
                         UnitPrice = part.UnitPrice.ToString("N2"),
                         SelectedMaterial = Vm.Materials.FirstOrDefault(i => i?.Id == part?.Material?.Id),
+                        SelectedMaterialName = part.Material?.Name,
                         Quantities = new ObservableCollection<Row>(addedSizes.Select(s => new Row())),
                     });
                 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -23,7 +25,13 @@ namespace Dravovel.MenuGrids
                 var baseProducts = db.BaseProducts.Where(w => !w.IsDeleted)
                     .Include(i => i.SubProducts).ThenInclude(t => t.ProductCategory)
                     .Include(i => i.SubProducts).ThenInclude(t => t.ProductProperties)
+                    .Include(i => i.SubProducts).ThenInclude(t => t.PriceRecords)
                     .ToList();
+                // A variant's prices are those the orders use: for each fabric priority, the
+                // newest record in effect now, lowest priority first.
+                List<PriceRecord> prices(ProductEx2 s) => (s.PriceRecords ?? new List<PriceRecord>())
+                    .Where(w => w.ValidFrom <= DateTime.Now).GroupBy(g => g.FabricPriority)
+                    .Select(g => g.OrderByDescending(o => o.ValidFrom).First()).OrderBy(o => o.FabricPriority).ToList();
                 foreach (var baseProduct in baseProducts)
                 {
                     var first = baseProduct.SubProducts?.FirstOrDefault();
@@ -34,14 +42,15 @@ namespace Dravovel.MenuGrids
                         Category = first.ProductCategory,
                         Name = first.Name,
                         Type = first.ProductCategory?.Name,
-                        Price = first.Price,
+                        Price = prices(first).FirstOrDefault()?.Price,
                         ProductProperties = new ObservableCollection<ProductProperty>(baseProduct.SubProducts.SelectMany(s => s.ProductProperties ?? new ProductProperty[0]).Distinct()),
                         Variants = new ObservableCollection<Variant>(baseProduct.SubProducts.Select(s => new Variant
                         {
                             Product = s,
                             Properties = s.ProductProperties?.ToList(),
                             Text = string.Join(" ", s.ProductProperties?.Select(p => p.Name) ?? new string[0]),
-                            Price = s.Price?.ToString("G0") ?? "",
+                            Price = string.Join(", ", prices(s).Select(r =>
+                                $"{Vm.FabricCategories.FirstOrDefault(c => c.Priority == r.FabricPriority)?.Name ?? r.FabricPriority.ToString()}: {r.Price.ToString("G0")}")),
                         })),
                     });
                 }
@@ -73,6 +82,8 @@ namespace Dravovel.MenuGrids
                     db.FabricCategoryItems.Add(new FabricCategoryItem { BaseProduct = baseProduct, Name = name.Name });
                 db.SaveChanges();
             });
+            // The row keeps the saved count, so the modal reopens with it.
+            entry.Product.BaseProduct.FabricCount = fabricCount;
         }
     }
 }

@@ -131,9 +131,10 @@ namespace Dravovel.MenuGrids
         public static DateTime Tomorrow { get => DateTime.Today.AddDays(1); }
 
         /// <summary>
-        /// Every product of each ticked type gets its price raised from the chosen date: by the
-        /// percentage or by the amount. A product without a price, or unreadable input, gives a
-        /// zero price, which changes nothing.
+        /// Every product of each ticked type gets its prices raised from the chosen date: by the
+        /// percentage or by the amount. For each fabric priority the product has records for, the
+        /// newest record valid on that date is raised. Unreadable input gives a zero price, which
+        /// changes nothing.
         /// </summary>
         private void Button_Click(object sender, RoutedEventArgs e)
         {
@@ -142,38 +143,43 @@ namespace Dravovel.MenuGrids
             {
                 foreach (var item in Vm.PricingEntries.Where(x => x.IsSelected))
                 {
-                    foreach (var product in db.ProductExs.Where(w => w.ProductCategory.Id == item.ProductType.Id).ToList())
+                    foreach (var product in db.ProductExs.Include(i => i.PriceRecords).ThenInclude(t => t.FabricCategory).Where(w => w.ProductCategory.Id == item.ProductType.Id).ToList())
                     {
-                        decimal newPrice = decimal.Zero;
+                        // The newest record valid on the chosen date, one for each fabric priority.
+                        foreach (var current in product.PriceRecords.Where(w => w.ValidFrom <= Vm.ChangeDate).GroupBy(g => g.FabricPriority)
+                            .Select(s => s.OrderByDescending(o => o.ValidFrom).First()).ToList())
+                        {
+                            decimal newPrice = decimal.Zero;
 
-                        // Each mode is tested on its own. Null or empty text skips that mode.
-                        if (Vm.IsRadio && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
-                        {
-                            // Parsing uses the current culture's decimal separator.
-                            if (!decimal.TryParse(Vm.RisePercent, out decimal change))
+                            // Each mode is tested on its own. Null or empty text skips that mode.
+                            if (Vm.IsRadio && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
                             {
+                                // Parsing uses the current culture's decimal separator.
+                                if (!decimal.TryParse(Vm.RisePercent, out decimal change))
+                                {
+                                }
+                                else
+                                {
+                                    newPrice = current.Price * (1 + change / 100);
+                                }
                             }
-                            else
+                            if (Vm.IsRadio2 && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
                             {
-                                newPrice = (product.Price ?? 0) * (1 + change / 100);
+                                if (!decimal.TryParse(Vm.RiseFixed, out decimal change))
+                                {
+                                }
+                                else
+                                {
+                                    newPrice = current.Price + change;
+                                }
                             }
-                        }
-                        if (Vm.IsRadio2 && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
-                        {
-                            if (!decimal.TryParse(Vm.RiseFixed, out decimal change))
-                            {
-                            }
-                            else
-                            {
-                                newPrice = product.Price.HasValue ? product.Price.Value + change : 0;
-                            }
-                        }
 
-                        if (newPrice != 0)
-                        {
-                            changed++;
+                            if (newPrice != 0)
+                            {
+                                changed++;
+                            }
+                            setPrice(db, current, newPrice, Vm.ChangeDate);
                         }
-                        setPrice(db, product, newPrice, Vm.ChangeDate);
                     }
                 }
                 // All changes in the loop are saved together once it ends.
@@ -185,7 +191,10 @@ namespace Dravovel.MenuGrids
             Dispatcher.BeginInvoke(new Action(() => MessageBox.Show(changed > 0 ? "Az árakat sikeresen frissítettem." : "Egyetlen ár sem változott.")));
         }
 
-        private void setPrice(DravovelDb db, ProductEx2 product, decimal newPrice, DateTime validFrom)
+        /// <summary>
+        /// The new record keeps the raised record's product, fabric priority and fabric category.
+        /// </summary>
+        private void setPrice(DravovelDb db, PriceRecord current, decimal newPrice, DateTime validFrom)
         {
             // A zero price adds no record.
             if (newPrice != 0)
@@ -194,14 +203,14 @@ namespace Dravovel.MenuGrids
                 {
                     Price = newPrice,
                     ValidFrom = validFrom,
-                    ProductEx = product,
+                    ProductEx = current.ProductEx,
+                    FabricPriority = current.FabricPriority,
+                    FabricCategory = current.FabricCategory,
                 };
                 db.PriceRecords.Add(record);
-                // Only the calendar date is compared, so the time of day is ignored. A change from
-                // today is the product's price at once.
+                // Only the calendar date is compared, so the time of day is ignored.
                 if (Vm.ChangeDate.Date == DateTime.Now.Date)
                 {
-                    product.Price = newPrice;
                 }
 
                 db.SaveChanges();
