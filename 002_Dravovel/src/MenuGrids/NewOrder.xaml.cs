@@ -140,9 +140,14 @@ namespace Dravovel.MenuGrids
             Customer selectedCustomer = Vm.SelectedCustomer;
             if (selectedCustomer != null)
             {
-
-                Vm.BillingAddress = selectedCustomer.BillingAddress;
-                Vm.ShippingAddress = selectedCustomer.ShippingAddress;
+                // A saved order's customer, selected when the screen binds, keeps the order's
+                // addresses and selects the store they were saved from.
+                bool loaded = ExistingOrder != null;
+                if (!loaded)
+                {
+                    Vm.BillingAddress = selectedCustomer.BillingAddress;
+                    Vm.ShippingAddress = selectedCustomer.ShippingAddress;
+                }
                 // Picking a customer refills its stores and selects the first one. Through the
                 // store ComboBox that replaces the customer's shipping address with the store's
                 // delivery address.
@@ -157,7 +162,7 @@ namespace Dravovel.MenuGrids
 
                     if (Vm.Stores != null && Vm.Stores.Count > 0)
                     {
-                        Vm.SelectedStore = Vm.Stores.First();
+                        Vm.SelectedStore = loaded ? Vm.Stores.FirstOrDefault(x => x.DeliveryAddress == Vm.ShippingAddress) : Vm.Stores.First();
                     }
                 });
             }
@@ -514,6 +519,13 @@ namespace Dravovel.MenuGrids
             });
 
             // After saving, the screen switches back to the order list.
+            Orders orders = new();
+            MainWindow.SetContent(orders.Vm, orders.OrdersGrid);
+        }
+
+        private void Back_Click(object sender, RoutedEventArgs e)
+        {
+            // Back to the order list, as Save does at its end.
             Orders orders = new();
             MainWindow.SetContent(orders.Vm, orders.OrdersGrid);
         }
@@ -1006,9 +1018,9 @@ namespace Dravovel.MenuGrids
                         }
                     }
 
+                    // Prices copied into other rows show through Price's change notification; a
+                    // grid refresh here would throw while the cell is being edited.
                     db.SaveChanges();
-                    // This redraws the grid so the prices copied into other rows show up.
-                    ProductsGrid.Items.Refresh();
                 });
             }
         }

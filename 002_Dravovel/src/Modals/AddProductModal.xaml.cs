@@ -140,6 +140,8 @@ namespace Dravovel.Modals
                     .Include(i => i.ProductCategory)
                         .ThenInclude(i => i.Properties)
                     .Include(i => i.ProductProperties)
+                        .ThenInclude(t => t.Group)
+                            .ThenInclude(t => t.ProductProperties)
                     .Include(i => i.PriceRecords)
                     .AsEnumerable()
                     .Where(w => Regex.Matches(w.ProductCategory.Name, @"^.*\d{8}$").Count == 0)

@@ -63,10 +63,8 @@ namespace Dravovel.Modals
 						 newItem = new FabricEntry
 						 {
 							 Number = fabcatlist.Count > i ? fabcatlist[i].Name : (i + 1).ToString(),
-							 // No category is chosen yet: the -1 placeholder matches no fabric, so the
-							 // slot lists none until a category is picked.
-							 SelectedCategory = new FabricCategory() { Id = -1 },
-							 FabricView = new ListCollectionView(Vm.Fabrics) { Filter = item => item is Fabric fabric && fabric.Category?.Id == -1 }
+							 Category = new FabricCategory() { Id = -1 },
+							 FabricView = new ListCollectionView(Vm.Fabrics)
 						 };
 					 }
 					 Vm.FabricList.Add(newItem);
@@ -210,8 +208,8 @@ namespace Dravovel.Modals
 			Supplementary.Helpers.DbAction(db =>
 			{
 				// Only records whose ValidFrom is before now count; among several matches the
-				// first the query returns is used, with no ordering applied.
-				var pricerecord = db.PriceRecords.Where(w => w.ValidFrom < DateTime.Now && w.ProductEx.Id == productItem.Product.Id && w.FabricPriority == highest).FirstOrDefault();
+				// newest is used, as NewOrder takes it.
+				var pricerecord = db.PriceRecords.Where(w => w.ValidFrom < DateTime.Now && w.ProductEx.Id == productItem.Product.Id && w.FabricPriority == highest).OrderByDescending(o => o.ValidFrom).FirstOrDefault();
 				preprice = pricerecord?.Price;
 				var pricestring = pricerecord is not null ? pricerecord.Price.ToString("G0") : "árazás alatt";
 				Vm.PriceLabel = "Alapértelmezett ár: " + pricestring + " ";
