@@ -8,6 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using Dravovel.Models;
+using QuestPDF.Fluent;
 using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids
@@ -120,7 +121,7 @@ namespace Dravovel.MenuGrids
                     var entry = new OpenOrderEntry
                     {
                         Date = date,
-                        Customer = customer?.Name,
+                        Customer = customer?.Name + (order.ShippingAddress != null ? $" ({order.ShippingAddress})" : ""),
                         Store = order.ShippingAddress,
                         Name = orderedProduct.Name + " " + orderedProduct?.Product?.ProductCategory?.Name,
                         Comment = orderedProduct?.Comment,
@@ -215,17 +216,17 @@ namespace Dravovel.MenuGrids
                     Name = o.Name, Quantity = o.MaxQuantityToProduction?.ToString(), Price = o.Price?.ToString("G0"),
                     Fabric = o.Fabric, Comment = o.Comment, Customer = o.Customer, Store = o.Store, OrderDate = o.Date,
                 });
-            QuestPDF.Fluent.GenerateExtensions.GeneratePdfAndShow(new PdfCreation.OpenOrdersDocument(model));
+            new PdfCreation.OpenOrdersDocument(model).GeneratePdfAndShow();
         }
 
         /// <summary>
-        /// The header check box ticks or clears every row; unticking a single row does not clear
-        /// the header.
+        /// The header check box ticks or clears every listed row, so rows hidden by the search
+        /// stay as they are; unticking a single row does not clear the header.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             if (Vm.OpenOrders == null) return;
-            foreach (var ce in Vm.OpenOrders)
+            foreach (OpenOrderEntry ce in System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.OpenOrders))
             {
                 if (ce == null) continue;
                 ce.IsSelected = true;
@@ -235,7 +236,7 @@ namespace Dravovel.MenuGrids
         private void CheckBox_Unchecked(object sender, RoutedEventArgs e)
         {
             if (Vm.OpenOrders == null) return;
-            foreach (var ce in Vm.OpenOrders)
+            foreach (OpenOrderEntry ce in System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.OpenOrders))
             {
                 if (ce == null) continue;
                 ce.IsSelected = false;

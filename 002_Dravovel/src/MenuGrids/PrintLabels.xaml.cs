@@ -543,6 +543,8 @@ namespace Dravovel.MenuGrids
         private void ShowPdf(IEnumerable<byte[]> data)
         {
             QuestPDF.Settings.License = LicenseType.Community;
+            // Arial is a system font, which QuestPDF uses only when asked to.
+            QuestPDF.Settings.UseSystemFonts = true;
             Document.Create(container =>
             {
                 container.Page(page =>

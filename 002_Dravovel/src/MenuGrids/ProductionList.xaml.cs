@@ -137,7 +137,9 @@ namespace Dravovel.MenuGrids
 
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-
+            var search = ((TextBox)sender).Text.ToLower();
+            System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.ProductionListItems).Filter = item => item is ProductionListEntry p
+                && new[] { p.WorksheetNumber, p.Status }.Any(t => t?.ToLower().Contains(search) == true);
         }
 
         private void dgProducts_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -150,15 +152,15 @@ namespace Dravovel.MenuGrids
         }
 
         /// <summary>
-        /// The header checkbox overwrites every row's selection. Later single-row changes do not
-        /// update the header.
+        /// The header checkbox overwrites the selection of every row the search lists. Later
+        /// single-row changes do not update the header.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             if (Vm.ProductionListItems == null)
                 return;
 
-            foreach (var item in Vm.ProductionListItems)
+            foreach (ProductionListEntry item in System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.ProductionListItems))
             {
                 if (item == null)
                     continue;
@@ -172,7 +174,7 @@ namespace Dravovel.MenuGrids
             if (Vm.ProductionListItems == null)
                 return;
 
-            foreach (var item in Vm.ProductionListItems)
+            foreach (ProductionListEntry item in System.Windows.Data.CollectionViewSource.GetDefaultView(Vm.ProductionListItems))
             {
                 if (item == null)
                     continue;

@@ -41,6 +41,8 @@ namespace Dravovel.MenuGrids
         {
             // The license has to be set before any QuestPDF generation call.
             QuestPDF.Settings.License = LicenseType.Community;
+            // Arial is a system font, which QuestPDF uses only when asked to.
+            QuestPDF.Settings.UseSystemFonts = true;
 
             var Document = QuestPDF.Fluent.Document.Create(Container =>
 

@@ -103,7 +103,8 @@ namespace Dravovel.Modals
                         {
                             foreach (var fabric in fabrics)
                             {
-                                fabricsText.Add(fabric.Fabric.Name);
+                                // An empty fabric slot adds an empty name.
+                                fabricsText.Add(fabric.Fabric?.Name);
                             }
                         }
 

@@ -46,7 +46,8 @@ namespace Dravovel.Supplementary
         /// </summary>
         public static bool Numonly_Textbox(object sender, TextCompositionEventArgs e, int maxLength = int.MaxValue)
         {
-            var length = (sender as TextBox)?.Text.Length ?? 0;
+            // Typed text replaces the selection, so the selected characters do not count.
+            var length = sender is TextBox box ? box.Text.Length - box.SelectionLength : 0;
             foreach (var c in e.Text)
                 if (!char.IsDigit(c))
                     return true;
