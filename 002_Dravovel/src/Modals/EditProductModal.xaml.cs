@@ -42,7 +42,6 @@ namespace Dravovel.Modals
                 var base_product = entry.Product?.BaseProduct;
                 if (base_product != null)
                 {
-                    Vm.FabricCount = base_product.FabricCount;
                     // Labels loaded names 1, 2, 3 in query order, so three stored categories get
                     // labels "1", "2" and "3".
                     int j = 1;
@@ -57,6 +56,9 @@ namespace Dravovel.Modals
                             Name = item.Name
                         });
                     }
+                    // Set once the stored names are listed, so the selection handler finds the
+                    // list at this length and adds no blank entries.
+                    Vm.FabricCount = base_product.FabricCount;
                 }
             });
         }
