@@ -43,6 +43,7 @@ namespace Dravovel.Tests
                 Assert.Equal(2, ordered.ProductInstances.Count);
                 Assert.Equal("Kanapé 160", ordered.Product.Name);
                 Assert.Null(order.IsSelected);
+                Assert.Null(db.Model.FindEntityType(typeof(Order))!.FindProperty(nameof(Order.IsSelected)));
             }
         }
 

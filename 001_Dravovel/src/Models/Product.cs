@@ -27,6 +27,10 @@ namespace Dravovel.Models
         /// </summary>
         public ProductType Type { get; set; }
         /// <summary>
+        /// The product type chosen when the product was made.
+        /// </summary>
+        public ProductCategory ProductCategory { get; set; }
+        /// <summary>
         /// Property 1, length
         /// </summary>
         public int Prop1 { get; set; }

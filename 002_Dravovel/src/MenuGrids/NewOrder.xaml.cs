@@ -1031,12 +1031,13 @@ namespace Dravovel.MenuGrids
             if (sender is Button { Parent: DockPanel { Tag: ProductItem prod } })
             {
                 // When fabrics are already set, the modal gets a copy of the first FabricCount
-                // slots. Cancelling the modal leaves the item's fabrics unchanged.
+                // slots; a slot past the stored fabrics is empty. Cancelling the modal leaves the
+                // item's fabrics unchanged.
                 var fabrics = new List<Fabric>(prod.FabricCount);
                 if (prod.Fabrics.Count != 0)
                 {
                     for (var i = 0; i < prod.FabricCount; i++) {
-                        fabrics.Add(prod.Fabrics[i]);
+                        fabrics.Add(prod.Fabrics.ElementAtOrDefault(i));
                     }
                 }
                 else

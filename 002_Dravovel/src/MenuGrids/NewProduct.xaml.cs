@@ -274,10 +274,11 @@ namespace Dravovel.MenuGrids
                             Prop1 = Vm.SelectedProp1 != null ? Vm.SelectedProp1.Index : -1,
                             Prop2 = Vm.SelectedProp2 != null ? Vm.SelectedProp2.Index : -1,
                             ProductSizes = sizes,
-                            // A type made here (a ProductType) is the product's type, else the
-                            // copied product's type, whose ProdType the Prop1/Prop2 lists follow.
-                            Type = Vm.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type } ? db.ProductTypes.Find(type.Id)
-                                : copiedType != null ? db.ProductTypes.Find(copiedType.Id) : null,
+                            // The copied product's type, whose ProdType the Prop1/Prop2 lists
+                            // follow, is kept.
+                            Type = copiedType != null ? db.ProductTypes.Find(copiedType.Id) : null,
+                            // The type chosen in the list is the product's category.
+                            ProductCategory = Vm.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductCategory category } ? db.ProductCategories.Find(category.Id) : null,
                         };
                         db.Products.Add(prod);
                         db.SaveChanges();
@@ -543,16 +544,15 @@ namespace Dravovel.MenuGrids
             var addText = addProductTypeModal.ShowDialog() == true ? addProductTypeModal.GetResult() : null;
             if (addText != null)
             {
-                // Types are stored as ProductType, but the list entry's Data is not a
-                // ProductCategory. Selecting the new entry therefore does not load property
-                // groups.
+                // A new type is stored as a ProductCategory, like the listed ones, so it is
+                // listed again on reopen and selecting it loads its property groups.
                 var ccount = Vm.ProductTypes.Count((c) => c.Text.Equals(addText));
                 if (ccount == 0)
                 {
-                    var prodType = new ProductType { Name = addText };
+                    var prodType = new ProductCategory { Name = addText };
                     Helpers.DbAction((db) =>
                     {
-                        db.ProductTypes.Add(prodType);
+                        db.ProductCategories.Add(prodType);
                         db.SaveChanges();
                     });
                     var ph = new ExtendedComboEntry()
@@ -675,10 +675,6 @@ namespace Dravovel.MenuGrids
             {
                 SelectedProductTypeEx = vt.Id;
                 LoadPropertyGroups(vt.Id);
-            }
-            else if (Vm?.SelectedProductTypeEx is ExtendedComboEntry { Data: ProductType type })
-            {
-                LoadProps(type.ProdType, null);
             }
         }
 

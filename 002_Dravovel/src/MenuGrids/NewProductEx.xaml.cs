@@ -321,10 +321,9 @@ namespace Dravovel.MenuGrids
                for(var i=0;i < xx.Count && i < yy.Count;i++)
                {
                    if (xx[i].Id == yy[i].Id) continue;
-                   // Only the left name is tested for the "number x number" pattern; when the
-                   // right name lacks it, TryParse leaves b1 and b2 at 0, so for example "30 x 40"
-                   // sorts after any plain name at that position.
-                   if (Regex.IsMatch(xx[i].Name, "\\d+\\s+[xX]\\s+\\d+"))
+                   // Two "number x number" names compare by their numbers; any other pair by
+                   // name.
+                   if (Regex.IsMatch(xx[i].Name, "\\d+\\s+[xX]\\s+\\d+") && Regex.IsMatch(yy[i].Name, "\\d+\\s+[xX]\\s+\\d+"))
                    {
                         Match r1 = Regex.Match(xx[i].Name, "(\\d+)\\s+[xX]\\s+(\\d+)");
                         int.TryParse(r1.Groups[1].Value, out int a1);

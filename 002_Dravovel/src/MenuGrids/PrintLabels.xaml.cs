@@ -49,7 +49,7 @@ namespace Dravovel.MenuGrids
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductProperties).ThenInclude(t => t.Group)
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.BaseProduct).ThenInclude(t => t.FabricCategoryItems)
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.OrderedFabrics).ThenInclude(t => t.Fabric)
-                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.ProductInstances).ThenInclude(t => t.ProductLabel)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.ProductInstances).ThenInclude(t => t.ProductLabel).ThenInclude(t => t.ProductLabel)
                 .AsEnumerable()
                 .Where(w => Sheets.FirstOrDefault(f => f.Id == w.Id) != null).ToList();
 
@@ -76,7 +76,7 @@ namespace Dravovel.MenuGrids
                         // Properties are listed in group priority order, as "Group: Name" pairs.
                         // If the product has no properties, the list is null.
                         List<(string Groupname, string Name)> properties = (sheetdItem?.Product?.Product?.ProductProperties)
-                            ?.OrderBy(o => o.Group.Priority)
+                            ?.OrderBy(o => o.Group?.Priority)
                             .Select(s => (s?.Group?.Name, s?.Name))
                             .ToList();
 
@@ -189,6 +189,8 @@ namespace Dravovel.MenuGrids
                         dataGrid.Columns.Add(templateColumnAll);
 
                         var orderedProductInstances = new Dictionary<int, DgRow>();
+                        // One slot per label column, as many as the properties have labels.
+                        int slots = productProperties.Sum(p => p.Labels?.Count ?? 0);
                         // Each product instance gets one row. Row numbers shown in the grid are
                         // the instance index plus one.
                         foreach (var item in sheetdItem?.Product?.ProductInstances)
@@ -198,15 +200,15 @@ namespace Dravovel.MenuGrids
                                 Index = item.Index + 1,
                                 All = false,
                                 Product = sheetdItem,                                
-                                CheckBoxes = new bool?[10],
-                                OriginalCheckBoxes = new bool?[10],
-                                ReadyProductLabelIds = new int[10],
+                                CheckBoxes = new bool?[slots],
+                                OriginalCheckBoxes = new bool?[slots],
+                                ReadyProductLabelIds = new int[slots],
                                 DataGrid = dataGrid
                             };
 
                             // Null marks a slot that has no label behind it. The handlers and the
                             // export treat null as "no column" rather than "unticked".
-                            for (int i = 0; i < 10; i++)
+                            for (int i = 0; i < slots; i++)
                             {
                                 row.CheckBoxes[i] = null;
                                 row.OriginalCheckBoxes[i] = null; 
@@ -287,20 +289,21 @@ namespace Dravovel.MenuGrids
                                 var row = orderedProductInstances[item.Index];
                                 row.Labels = labels;
 
-                                int i = 0;
                                 var all = true;
-                                // Slots are filled in the order of the instance's ProductLabel
-                                // collection. Column i therefore shows the i-th label record of
-                                // that instance, and only ten slots exist.
+                                // Each label record of the instance goes into the slot of its own
+                                // label's column; a record whose label has no column is not shown.
                                 foreach (var label in item.ProductLabel)
                                 {
+                                    var column = labels.FirstOrDefault(w => w.Value.Id == label.ProductLabel?.Id);
+                                    if (column.Value == null)
+                                        continue;
+                                    int i = column.Key;
                                     // A box starts ticked when the label has not been printed yet.
                                     // The original value is kept so the cell style can tell
                                     // already-printed labels apart.
                                     row.CheckBoxes[i] = !label.IsPrinted;
                                     row.OriginalCheckBoxes[i] = !label.IsPrinted;
                                     row.ReadyProductLabelIds[i] = label.Id;
-                                    i++;
 
                                     if (label.IsPrinted)
                                     {
@@ -354,12 +357,12 @@ namespace Dravovel.MenuGrids
                 else
                 {
                     var allChecked = true;
-                    for (int i = 0; i < 10; i++)
+                    for (int i = 0; i < dgRow.CheckBoxes.Length; i++)
                     {
-                        // The scan stops at the first null slot, because filled slots come first.
+                        // A null slot has no label record behind it and is passed over.
                         // "All" is set only if every filled slot is ticked.
                         if (dgRow?.CheckBoxes[i].HasValue != true)
-                            break;
+                            continue;
 
                         if (dgRow.CheckBoxes[i] == false)
                         {
@@ -387,7 +390,7 @@ namespace Dravovel.MenuGrids
             {
                 var value = cb.IsChecked;
                 // Only slots that hold a value are changed, so columns without a label stay null.
-                for (int i = 0; i < 10; i++)
+                for (int i = 0; i < dgRow.CheckBoxes.Length; i++)
                 {
                     if (dgRow.CheckBoxes[i].HasValue)
                     {

@@ -348,12 +348,14 @@ namespace Dravovel.MenuGrids
                         });
 
                         this.Vm.ProductCategories.Add(new CategoryEntry() { Name = prodCategory.Name, Category = prodCategory });
+                        // As in Edit, the new type is the edited one before loading, so its values'
+                        // rows and labels belong to it.
+                        this.Vm.EditedCategory = prodCategory;
                         // This is called after SaveChanges so that the new type already has its
                         // Id.
                         loadCategoryProperties(prodCategory);
                         this.Vm.AddedPropsLabel = "A most hozzáadott " + prodCategory.Name + " típus tulajdonságai";
                         this.Vm.EditCategoryText = prodCategory.Name;
-                        this.Vm.EditedCategory = prodCategory;
                     }
                 }
 

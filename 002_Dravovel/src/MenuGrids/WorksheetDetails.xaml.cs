@@ -75,13 +75,13 @@ namespace Dravovel.MenuGrids
                 }
                 else
                 {
-                    // props is null when the product or its property list is missing, and the
-                    // calls on props below would then throw.
+                    // A product or property list that is missing gives no properties, and a
+                    // property with no group sorts first.
                     foreach (var productEntry in w.WorksheetProducts)
                     {
                         // A tulajdonságok leírásához szükséges adatok lekérdezése
-                        var props = productEntry?.Product?.Product?.ProductProperties
-                            ?.OrderBy(o => o.Group.Priority)
+                        var props = (productEntry?.Product?.Product?.ProductProperties ?? new List<ProductProperty>())
+                            .OrderBy(o => o.Group?.Priority)
                                 .Select(s => new { Groupname = s?.Group?.Name, Name = s?.Name })
                                     .ToList();
 

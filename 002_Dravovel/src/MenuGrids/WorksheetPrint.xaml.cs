@@ -233,7 +233,7 @@ namespace Dravovel.MenuGrids
 
                                 table.Cell().Row(rowNr).Column(4).Element(StyleRowCell).Text(productEntry.Product.Comment);
 
-                                table.Cell().Row(rowNr).Column(5).Element(StyleRowCell).Text(customer.Name);
+                                table.Cell().Row(rowNr).Column(5).Element(StyleRowCell).Text(customer?.Name);
 
                                 table.Cell().Row(rowNr).Column(6).Element(StyleRowCell).Text(productEntry.Product.Order.ShippingAddress);
                                 rowNr++;
@@ -284,27 +284,35 @@ namespace Dravovel.MenuGrids
 
         private ImageSource ConvertToImageSource(IEnumerable<byte[]> imageData)
         {
-            var bitmapImage = new BitmapImage();
-            // Every page image's bytes are joined into one stream that is handed to a single
-            // BitmapImage.
-            using (var byteStream = new MemoryStream(imageData.SelectMany(s => s).ToArray()))
+            // Each page image is decoded from its own stream, and the pages are stacked top to
+            // bottom in one drawing, so the preview shows every page.
+            var pages = new DrawingGroup();
+            double top = 0;
+            foreach (var page in imageData)
             {
-                byteStream.Position = 0;
+                var bitmapImage = new BitmapImage();
+                using (var byteStream = new MemoryStream(page))
+                {
+                    byteStream.Position = 0;
 
-                bitmapImage.BeginInit();
-                // OnLoad decodes the whole stream during EndInit, which lets the stream be
-                // disposed right after the using block.
-                bitmapImage.CreateOptions = BitmapCreateOptions.PreservePixelFormat;
-                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
-                bitmapImage.UriSource = null;
-                bitmapImage.StreamSource = byteStream;
-                bitmapImage.EndInit();
+                    bitmapImage.BeginInit();
+                    // OnLoad decodes the whole stream during EndInit, which lets the stream be
+                    // disposed right after the using block.
+                    bitmapImage.CreateOptions = BitmapCreateOptions.PreservePixelFormat;
+                    bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                    bitmapImage.UriSource = null;
+                    bitmapImage.StreamSource = byteStream;
+                    bitmapImage.EndInit();
+                }
+                pages.Children.Add(new ImageDrawing(bitmapImage, new Rect(0, top, bitmapImage.Width, bitmapImage.Height)));
+                top += bitmapImage.Height;
             }
-            // A frozen bitmap can be bound and used from threads other than the one that created
+            var image = new DrawingImage(pages);
+            // A frozen image can be bound and used from threads other than the one that created
             // it.
-            bitmapImage.Freeze();
+            image.Freeze();
 
-            return bitmapImage;
+            return image;
         }
 
         public class ViewModel : BaseViewModel

@@ -132,8 +132,7 @@ namespace Dravovel.Modals
 
                 // Rows whose category name ends in eight digits are dropped client-side, after
                 // AsEnumerable, because Regex cannot be translated to SQL. The result is grouped
-                // by product name, so one entry can span several categories; only the first row's
-                // category is kept for it.
+                // by product name and category, so a name in two categories gives two entries.
                 var products = db.ProductExs
                     .Include(i => i.BaseProduct)
                         .ThenInclude(t => t.FabricCategoryItems)
@@ -151,12 +150,12 @@ namespace Dravovel.Modals
                         Category = g.ProductCategory,
                     })
                     .SelectMany(s => s)
-                    .GroupBy(g => g.Name)
+                    .GroupBy(g => (g.Name, g.ProductCategory.Id))
                     .ToList();
 
                 foreach (var product in products)
                 {
-                    var productName = product.Key;
+                    var productName = product.Key.Name;
 
                     // The entry's properties are the union of every variant's properties. The
                     // HashSet merges duplicates by reference equality unless ProductProperty
@@ -235,6 +234,8 @@ namespace Dravovel.Modals
                     return false;
                 };
 
+            // The checked values belonged to the old product's checkboxes, which go.
+            Vm.ProductProps?.Clear();
             SetFilter();
 
             // Clearing the product fires ProductSelectionChanged. LoadPropertyGroups returns early
@@ -318,11 +319,10 @@ namespace Dravovel.Modals
                     {
                         continue;
                     }
-                    // Only the left name is tested for the "N x M" pattern. If the right name
-                    // lacks it, TryParse leaves bi and bj at 0, so the left variant sorts after
-                    // it. For example "120 x 200" against "90 x 200" compares 120 with 90 first,
+                    // Two "N x M" names compare by their numbers; any other pair by name. For
+                    // example "120 x 200" against "90 x 200" compares 120 with 90 first,
                     // then 200 with 200 only when the first numbers tie.
-                    if (Regex.IsMatch(lstAtoSort[i].Name, @"\d+\s+[xX]\s+\d+"))
+                    if (Regex.IsMatch(lstAtoSort[i].Name, @"\d+\s+[xX]\s+\d+") && Regex.IsMatch(lstBtoSort[j].Name, @"\d+\s+[xX]\s+\d+"))
                     {
                         var groupA = Regex.Match(lstAtoSort[i].Name, @"(\d+)\s+[xX]\s+(\d+)");
                         int.TryParse(groupA.Groups[1].Value, out var ai);
@@ -359,8 +359,9 @@ namespace Dravovel.Modals
 
             // Groups come out ordered by priority. Distinct runs after OrderBy, and the
             // LINQ-to-Objects Distinct keeps the first occurrence, so priority order is preserved.
-            // A property with a null Group throws here on o.Priority.
+            // A property with no group has no group to list.
             if (properties?.Select(s => s.Group)
+                .Where(g => g != null)
                 .OrderBy(o => o.Priority)
                 .Distinct()
                 .ToList() is List<ProductPropertyGroup> groups)
@@ -444,9 +445,8 @@ namespace Dravovel.Modals
                             {
                                 foreach (var prop in entry.ProductProperties)
                                 {
-                                    // This dereferences Group without a null check, unlike the
-                                    // group match above.
-                                    if (prop.Group.Name.ToLower().Contains(propVal))
+                                    // A property with no group is matched by its own name only.
+                                    if (prop.Group?.Name.ToLower().Contains(propVal) == true)
                                         return true;
                                     if (prop.Name.ToLower().Contains(propVal))
                                         return true;

@@ -34,6 +34,7 @@ namespace Dravovel.Modals
         /// </summary>
         void CheckDbStatus(object sender, EventArgs e)
         {
+            chkTimer.Stop();
             Task.Run(() =>
             {
                 try
@@ -52,6 +53,8 @@ namespace Dravovel.Modals
                                 Close();
                             })
                         );
+                        // The window closes, so the poll is not started again.
+                        return;
                     }
                 }
                 catch (Exception)

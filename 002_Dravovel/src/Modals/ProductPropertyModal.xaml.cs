@@ -21,6 +21,7 @@ namespace Dravovel.Modals
                 Text = original,
                 AffectsNorm = affectsNorm
             };
+            DataContext = Vm;
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace Dravovel.Modals
                     var toProduce = e.WorksheetProductEntry?.Quantity ?? 0;
                     // In production here means started but not yet ready: 10 in production with 4
                     // ready gives 6, which is proposed and used as the maximum.
-                    var inProduction = (e.WorksheetProductEntry?.QuantityInProduction ?? 0) - (e.WorksheetProductEntry.QuantityReady ?? 0);
+                    var inProduction = (e.WorksheetProductEntry?.QuantityInProduction ?? 0) - (e.WorksheetProductEntry?.QuantityReady ?? 0);
 
                     // Ordered falls back to 0 when there is no product entry.
                     var def = new SetReadyEntry() { Detail = e, Ordered = toProduce, InProduction = inProduction, Status = WorksheetEntryStatus.Ready, IsValid = true };

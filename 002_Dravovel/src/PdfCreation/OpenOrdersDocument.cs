@@ -168,12 +168,12 @@ namespace Dravovel.PdfCreation
 
         public static string Customer()
         {
-            var x = Random.Next(1, Customers.Length);
+            var x = Random.Next(Customers.Length);
             return Customers[x];
         }
         public static string Name()
         {
-            var x = Random.Next(1, Names.Length);
+            var x = Random.Next(Names.Length);
             return Names[x];
         }
     }
