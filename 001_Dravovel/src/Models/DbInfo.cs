@@ -1,3 +1,4 @@
+//Application wide notes in database
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using Dravovel.Db;
@@ -9,8 +10,11 @@ namespace Dravovel.Models
     /// </summary>
     public partial class DbInfo : BaseEntity
     {
+        //Version should be same as the app
         public short Version { get; set; }
 
+        //Pricing convention is used to display prices on orders.
+        //This date identifier what version to use.
         public DateTime LastPricingRun { get; set; }
     }
 }

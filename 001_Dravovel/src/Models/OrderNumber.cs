@@ -1,3 +1,4 @@
+//Application wide notes in database
 using Dravovel.Db;
 
 namespace Dravovel.Models
@@ -7,6 +8,7 @@ namespace Dravovel.Models
     /// </summary>
     public partial class OrderNumber : BaseEntity
     {
+        //Year and last used number in order number
         public int Year { get; set; }
         public int LastId { get; set; }
     }

@@ -4,6 +4,7 @@ using Dravovel.Db;
 
 namespace Dravovel.Models
 {
+    //macrodevice/multisys
     /// <summary>
     /// One physical piece of an ordered product; Index numbers the pieces within that item.
     /// </summary>

@@ -1,3 +1,4 @@
+//Application wide notes in database
 using Dravovel.Db;
 
 namespace Dravovel.Models

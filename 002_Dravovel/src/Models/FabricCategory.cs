@@ -1,9 +1,0 @@
-using System.Collections.Generic;
-using Dravovel.Db;
-
-namespace Dravovel.Models
-{
-    public partial class FabricCategory: BaseEntity
-    {
-    }
-}

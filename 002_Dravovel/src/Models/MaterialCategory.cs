@@ -1,9 +1,0 @@
-using Dravovel.Db;
-using System.ComponentModel.DataAnnotations;
-
-namespace Dravovel.Models
-{
-    public partial class MaterialCategory : BaseEntity
-    {
-    }
-}

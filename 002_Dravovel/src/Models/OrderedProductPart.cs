@@ -1,8 +1,0 @@
-using Dravovel.Db;
-
-namespace Dravovel.Models
-{
-    public partial class OrderedProductPart : BaseEntity
-    {
-    }
-}

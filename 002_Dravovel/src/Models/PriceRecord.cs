@@ -1,9 +1,0 @@
-using System;
-using Dravovel.Db;
-
-namespace Dravovel.Models
-{
-    public partial class PriceRecord : BaseEntity
-    {
-    }
-}
