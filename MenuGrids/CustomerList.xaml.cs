@@ -10,6 +10,9 @@ using Dravovel.Models;
 
 namespace Dravovel.MenuGrids
 {
+    /// <summary>
+    /// Interaction logic for CustomerList.xaml
+    /// </summary>
     public partial class CustomerList
     {
         public class ViewModel : BaseViewModel

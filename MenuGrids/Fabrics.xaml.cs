@@ -18,6 +18,9 @@ using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids
 {
+    /// <summary>
+    /// Interaction logic for Fabrics.xaml
+    /// </summary>
     public partial class Fabrics
     {
         public class FabricCategoryEntry : BaseViewModel

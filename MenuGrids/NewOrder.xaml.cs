@@ -20,6 +20,9 @@ using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids
 {
+    /// <summary>
+    /// Interaction logic for NewOrder.xaml
+    /// </summary>
     public partial class NewOrder : Window
     {
         /// <summary>

@@ -18,6 +18,9 @@ using MessageBox = System.Windows.MessageBox;
 
 namespace Dravovel.MenuGrids
 {
+    /// <summary>
+    /// Interaction logic for NewProduct.xaml
+    /// </summary>
     public partial class NewProduct : Window
     {
         public ViewModel Vm { get; set; }

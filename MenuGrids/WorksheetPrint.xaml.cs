@@ -18,6 +18,9 @@ using Microsoft.EntityFrameworkCore;
 
 namespace Dravovel.MenuGrids
 {
+    /// <summary>
+    /// Interaction logic for WorksheetPrint.xaml
+    /// </summary>
     public partial class WorksheetPrint : Window
     {
         public ViewModel Vm { get; set; }

@@ -1,7 +1,0 @@
-namespace Dravovel.Modals
-{
-    public partial class AddNewProductTypeModal
-        : System.Windows.Window
-    {
-    }
-}
