@@ -339,7 +339,7 @@ namespace Dravovel.MenuGrids
             });
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void RemovePart_Click(object sender, RoutedEventArgs e)
         {
             var btn = sender as Button;
             if (btn == null)

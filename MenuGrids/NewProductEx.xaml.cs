@@ -431,7 +431,7 @@ namespace Dravovel.MenuGrids
 
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Cancel_Click(object sender, RoutedEventArgs e)
         {
             ProductList productsGrid2 = new ProductList();
 

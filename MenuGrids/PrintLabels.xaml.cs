@@ -379,7 +379,7 @@ namespace Dravovel.MenuGrids
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Print_Click(object sender, RoutedEventArgs e)
         {
             GenerateQrCodes();
         }

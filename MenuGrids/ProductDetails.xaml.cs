@@ -168,7 +168,7 @@ namespace Dravovel.MenuGrids
         /// <summary>
         /// Méret választás gomb meghívja a modal-t
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void AddSize_Click(object sender, RoutedEventArgs e)
         {
             // Modal elindítása
             SizeModal sizeModal = new SizeModal(Vm.Product.ProductSizes);

@@ -24,7 +24,7 @@ namespace Dravovel.MenuGrids
             InitializeComponent();
             // Pricing stays disabled until a category is ticked, and the percentage mode starts
             // selected.
-            Vm = new ViewModel() { ChangeDate = Tomorrow, IsPricingEnabled = false, IsRadio = true, StartDate = DateTime.Now };
+            Vm = new ViewModel() { ChangeDate = Tomorrow, IsPricingEnabled = false, IsRisePercent = true, StartDate = DateTime.Now };
             DataContext = Vm;
             Helpers.DbAction(db =>
             {
@@ -99,31 +99,31 @@ namespace Dravovel.MenuGrids
                 }
             }
 
-            public bool IsRadio
+            public bool IsRisePercent
             {
-                get => _IsRadio;
+                get => _IsRisePercent;
                 set
                 {
-                    _IsRadio = value;
-                    OnPropertyChanged(nameof(IsRadio));
+                    _IsRisePercent = value;
+                    OnPropertyChanged(nameof(IsRisePercent));
                 }
             }
 
-            public bool IsRadio2
+            public bool IsRiseFixed
             {
-                get => _IsRadio2;
+                get => _IsRiseFixed;
                 set
                 {
-                    _IsRadio2 = value;
-                    OnPropertyChanged(nameof(IsRadio2));
+                    _IsRiseFixed = value;
+                    OnPropertyChanged(nameof(IsRiseFixed));
                 }
             }
 
             private bool _IsPricingEnabled;
             private string _RisePercent;
             private string _RiseFixed;
-            private bool _IsRadio;
-            private bool _IsRadio2;
+            private bool _IsRisePercent;
+            private bool _IsRiseFixed;
         }
         /// <summary>
         /// This is read again on every access. It is midnight at the start of the next local day.
@@ -136,7 +136,7 @@ namespace Dravovel.MenuGrids
         /// newest record valid on that date is raised. Unreadable input gives a zero price, which
         /// changes nothing.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Ok_Click(object sender, RoutedEventArgs e)
         {
             int changed = 0;
             Helpers.DbAction(db =>
@@ -152,7 +152,7 @@ namespace Dravovel.MenuGrids
                             decimal newPrice = decimal.Zero;
 
                             // Each mode is tested on its own. Null or empty text skips that mode.
-                            if (Vm.IsRadio && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
+                            if (Vm.IsRisePercent && Vm.RisePercent != null && Vm.RisePercent.Length > 0)
                             {
                                 // Parsing uses the current culture's decimal separator.
                                 if (!decimal.TryParse(Vm.RisePercent, out decimal change))
@@ -163,7 +163,7 @@ namespace Dravovel.MenuGrids
                                     newPrice = current.Price * (1 + change / 100);
                                 }
                             }
-                            if (Vm.IsRadio2 && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
+                            if (Vm.IsRiseFixed && Vm.RiseFixed != null && Vm.RiseFixed.Length > 0)
                             {
                                 if (!decimal.TryParse(Vm.RiseFixed, out decimal change))
                                 {
@@ -250,7 +250,7 @@ namespace Dravovel.MenuGrids
         /// <summary>
         /// Pricing is enabled while at least one entry is ticked. An empty list leaves it disabled.
         /// </summary>
-        private void CheckBox_Checked_1(object sender, RoutedEventArgs e)
+        private void EntryCheckBox_Checked(object sender, RoutedEventArgs e)
         {
             foreach (var item in Vm.PricingEntries)
             {

@@ -235,7 +235,7 @@ namespace Dravovel.MenuGrids
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void AddGroupItem_Click(object sender, RoutedEventArgs e)
         {
             if (Vm == null || Vm.Groups == null)
             {
@@ -910,7 +910,7 @@ namespace Dravovel.MenuGrids
         /// This handles the "Le" button. It mirrors GroupUp_Click by swapping with the group whose
         /// Priority is one higher, and the last group stays put.
         /// </summary>
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void GroupDown_Click(object sender, RoutedEventArgs e)
         {
             this.initGroupPriorities();
             if (this.lvgroups.SelectedItem is ProductPropertyGroup selected)

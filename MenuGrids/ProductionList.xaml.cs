@@ -204,7 +204,7 @@ namespace Dravovel.MenuGrids
             MainWindow.SetContent(wsPrint.Vm, wsPrint.WorksheetPrintGrid);
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void LabelListPrint_Click(object sender, RoutedEventArgs e)
         {
             if (Vm.ProductionListItems == null)
                 return;
@@ -222,7 +222,7 @@ namespace Dravovel.MenuGrids
             MainWindow.SetContent(prlabels.Vm, prlabels.PrintLabelsGrid);
         }
 
-        private void MoveToReady_Click_1(object sender, RoutedEventArgs e)
+        private void MoveToReady_Click(object sender, RoutedEventArgs e)
         {
             var ws = new List<Worksheet>();
             foreach (var item in Vm.ProductionListItems)

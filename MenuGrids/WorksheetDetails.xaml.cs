@@ -344,7 +344,7 @@ namespace Dravovel.MenuGrids
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void WorksheetPrint_Click(object sender, RoutedEventArgs e)
         {
             var l = new List<Worksheet>();
             l.Add(Vm.Worksheet);

@@ -74,6 +74,6 @@ namespace Dravovel.Modals
         /// Copies whatever trace was set through setTrace; call setTrace before the user can press
         /// this button.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e) => Clipboard.SetDataObject(trace);
+        private void CopyTrace_Click(object sender, RoutedEventArgs e) => Clipboard.SetDataObject(trace);
     }
 }

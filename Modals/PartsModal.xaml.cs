@@ -58,7 +58,7 @@ namespace Dravovel.Modals
         /// <summary>
         /// Closing saves each part's material and material quantity.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Close_Click(object sender, RoutedEventArgs e)
         {
             Supplementary.Helpers.DbAction(db =>
             {

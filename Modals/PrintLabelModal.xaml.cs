@@ -203,7 +203,7 @@ namespace Dravovel.Modals
             }
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Preview_Click(object sender, RoutedEventArgs e)
         {
             // Both the button and closing the dropdown regenerate, so the previews follow the
             // current checkbox state.

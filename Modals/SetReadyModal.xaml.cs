@@ -167,7 +167,7 @@ namespace Dravovel.Modals
 
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void Ok_Click(object sender, RoutedEventArgs e)
         {
 
             // Setting DialogResult closes a dialog opened with ShowDialog and returns true to the

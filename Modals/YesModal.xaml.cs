@@ -26,7 +26,7 @@ namespace Dravovel.Modals
             Vm.Yes = buttontext ?? "OK";
         }
 
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void YesButton_Click(object sender, RoutedEventArgs e)
         {
             Close();
         }
