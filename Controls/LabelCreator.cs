@@ -37,7 +37,7 @@ namespace Dravovel.Controls
         /// <summary>
         /// The label as PNG images, one per page; a label fits on one page.
         /// </summary>
-        public IEnumerable<byte[]> Generate2()
+        public IEnumerable<byte[]> GeneratePngs()
         {
             QuestPDF.Settings.License = LicenseType.Community;
             using var qrData = new QRCodeGenerator().CreateQrCode(qrText, QRCodeGenerator.ECCLevel.Q);
@@ -79,7 +79,7 @@ namespace Dravovel.Controls
             var image = new BitmapImage();
             image.BeginInit();
             image.CacheOption = BitmapCacheOption.OnLoad;
-            image.StreamSource = new MemoryStream(Generate2().First());
+            image.StreamSource = new MemoryStream(GeneratePngs().First());
             image.EndInit();
             image.Freeze();
             return image;

@@ -286,14 +286,14 @@ namespace Dravovel.MenuGrids
                         // comparison false, so no units are created.
                         for (int i = 0; i < productItem.Quantity; i++)
                         {
-                            var instan = new ProductInstance
+                            var instance = new ProductInstance
                             {
                                 Index = i,
                                 Status = OrderedProductStatus.Waiting
                             };
 
-                            productInstances.Add(instan);
-                            db.ProductInstances.Add(instan);
+                            productInstances.Add(instance);
+                            db.ProductInstances.Add(instance);
                         }
 
                         OrderedProduct product = new()

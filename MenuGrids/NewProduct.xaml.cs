@@ -25,7 +25,7 @@ namespace Dravovel.MenuGrids
     {
         public ViewModel Vm { get; set; }
         private RoutedEventHandler handler;
-        private int SelectedProductTypeEx;
+        private int SelectedCategoryId;
         private DataGrid? editedGrid;
         private ProductType? copiedType;
 
@@ -170,7 +170,7 @@ namespace Dravovel.MenuGrids
             // The command has no parent until the constructor links it here, so it must not run
             // before construction finishes.
             this.Vm.clickCommand.parentClass = this;
-            GroupSourceConverter2.setParent(this);
+            NewProductGroupSourceConverter.setParent(this);
         }
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -637,7 +637,7 @@ namespace Dravovel.MenuGrids
         {
             // -1 is a "nothing selected" value that skips loading. The field starts at 0, so
             // before any selection the query looks for category Id 0.
-            if (Vm == null || SelectedProductTypeEx == -1)
+            if (Vm == null || SelectedCategoryId == -1)
             {
                 return;
             }
@@ -646,9 +646,9 @@ namespace Dravovel.MenuGrids
             Helpers.DbAction((db) =>
             {
                 var allProps = db.ProductProperties.ToList();
-                // The lookup uses the stored field SelectedProductTypeEx, not the productId
+                // The lookup uses the stored field SelectedCategoryId, not the productId
                 // argument, so callers must set the field first.
-                var newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == SelectedProductTypeEx);
+                var newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == SelectedCategoryId);
                 if (newType != null)
                 {
                     foreach (var gr in db.ProductPropertyGroups.Include(i => i.Types).Where(x => newType.Properties != null && newType.Properties.Contains(x)))
@@ -676,7 +676,7 @@ namespace Dravovel.MenuGrids
         {
             if (Vm?.SelectedProductTypeEx is ExtendedComboEntry ee && ee.Data is ProductCategory vt)
             {
-                SelectedProductTypeEx = vt.Id;
+                SelectedCategoryId = vt.Id;
                 LoadPropertyGroups(vt.Id);
             }
         }

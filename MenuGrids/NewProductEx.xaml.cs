@@ -15,7 +15,7 @@ using Dravovel.Supplementary;
 
 namespace Dravovel.MenuGrids
 {
-    public class GroupSourceConverter2 : IValueConverter
+    public class NewProductGroupSourceConverter : IValueConverter
     {
         private static NewProduct parent;
 
@@ -60,8 +60,8 @@ namespace Dravovel.MenuGrids
         public static void setParent(Window p)
         {
             parent = null; apParent = null;
-            if (p is NewProductEx f2) parent = f2;
-            if (p is AddProductModal f3) apParent = f3;
+            if (p is NewProductEx newProductEx) parent = newProductEx;
+            if (p is AddProductModal addProductModal) apParent = addProductModal;
         }
 
 
@@ -97,7 +97,7 @@ namespace Dravovel.MenuGrids
         public CurrentContent CurrentContent { get; set; }
         public ViewModel Vm { get; set; } = new ViewModel();
 
-        int SelectedProductTypeEx;
+        int SelectedCategoryId;
         public NewProductEx()
         {
             InitializeComponent();
@@ -138,9 +138,9 @@ namespace Dravovel.MenuGrids
 
         private void LoadPropertyGroups(int productId)
         {
-            // SelectedProductTypeEx starts at 0, so this -1 guard does not stop a call made before
+            // SelectedCategoryId starts at 0, so this -1 guard does not stop a call made before
             // any category has been chosen.
-            if (Vm == null || SelectedProductTypeEx == -1) return;
+            if (Vm == null || SelectedCategoryId == -1) return;
             Vm.Groups?.Clear();
             Vm.List?.Clear();
             Helpers.DbAction(db => 
@@ -152,7 +152,7 @@ namespace Dravovel.MenuGrids
                 var newType = db.ProductCategories
                 .AsNoTracking()
                 .Include(i => i.Properties)
-                .FirstOrDefault(x => x.Id == SelectedProductTypeEx);
+                .FirstOrDefault(x => x.Id == SelectedCategoryId);
                 if (newType == null) return;
 
                 foreach (var group in db.ProductPropertyGroups
@@ -183,7 +183,7 @@ namespace Dravovel.MenuGrids
             var selectedCategory = selected.Data as ProductCategory;
             if (selectedCategory!=null)
             {
-                SelectedProductTypeEx = selectedCategory.Id;
+                SelectedCategoryId = selectedCategory.Id;
                 LoadPropertyGroups(selectedCategory.Id);
                 Vm.PropLabelText = $"A létrehozandó " +
                     $"{ (Vm.SelectedProductTypeEx != null? (Vm.SelectedProductTypeEx as ExtendedComboEntry).Text: "") } " +
@@ -200,13 +200,13 @@ namespace Dravovel.MenuGrids
                 // The placeholder was chosen: the selection is cleared after the dialog, and on a
                 // true result the view switches to the product type grid.
                 var addNewProductTypeModal = new AddNewProductTypeModal();
-                var opened2 = addNewProductTypeModal.ShowDialog();
+                var confirmed = addNewProductTypeModal.ShowDialog();
                 Vm.SelectedProductTypeEx = null;
-                if (opened2 == true)
+                if (confirmed == true)
                 {
-                    var newWindow2 = new ProductTypeWindow();
+                    var productTypeWindow = new ProductTypeWindow();
 
-                    MainWindow.SetContent(newWindow2.Vm, newWindow2.ProductTypeGrid, null);
+                    MainWindow.SetContent(productTypeWindow.Vm, productTypeWindow.ProductTypeGrid, null);
                 }
 
             }
@@ -424,18 +424,18 @@ namespace Dravovel.MenuGrids
 
                 }, null, false);
 
-                ProductList productsGrid2 = new ProductList();
+                ProductList productList = new ProductList();
 
-                MainWindow.SetContent(productsGrid2.Vm, productsGrid2.ProductListGrid, null);
+                MainWindow.SetContent(productList.Vm, productList.ProductListGrid, null);
             }
 
         }
 
         private void Cancel_Click(object sender, RoutedEventArgs e)
         {
-            ProductList productsGrid2 = new ProductList();
+            ProductList productList = new ProductList();
 
-            MainWindow.SetContent(productsGrid2.Vm, productsGrid2.ProductListGrid, null);
+            MainWindow.SetContent(productList.Vm, productList.ProductListGrid, null);
         }
 
         private void FabricCount_SelectionChanged(object sender, SelectionChangedEventArgs e)

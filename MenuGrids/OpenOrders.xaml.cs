@@ -81,7 +81,7 @@ namespace Dravovel.MenuGrids
                 var customer = Vm.Customers.FirstOrDefault(x => order.Customer != null && x.Id == order.Customer.Id);
                 // One query per order, each loading products, fabrics, properties and worksheets,
                 // so load time grows with the number of orders.
-                var oops = db.OrderedProducts.AsNoTracking()
+                var openOrderedProducts = db.OrderedProducts.AsNoTracking()
                     .Include(i => i.Product)
                     .Include(i => i.Product.BaseProduct)
                     .Include(i => i.Product.BaseProduct.FabricCategoryItems)
@@ -98,7 +98,7 @@ namespace Dravovel.MenuGrids
                         x.Order != null && x.Order.Id == order.Id && 
                         (x.QuantityInProduction == null || x.Quantity > x.QuantityInProduction)
                         ).ToList();
-                foreach (var orderedProduct in oops)
+                foreach (var orderedProduct in openOrderedProducts)
                 {
                     // Lines whose product no longer loads are skipped, because the name, fabric
                     // and property columns need it.

@@ -71,11 +71,11 @@ namespace Dravovel.MenuGrids
                     if (worksheet.WorksheetProducts is null)
                         continue;
 
-                    foreach (var sheetdItem in worksheet.WorksheetProducts)
+                    foreach (var worksheetEntry in worksheet.WorksheetProducts)
                     {
                         // Properties are listed in group priority order, as "Group: Name" pairs.
                         // If the product has no properties, the list is null.
-                        List<(string Groupname, string Name)> properties = (sheetdItem?.Product?.Product?.ProductProperties)
+                        List<(string Groupname, string Name)> properties = (worksheetEntry?.Product?.Product?.ProductProperties)
                             ?.OrderBy(o => o.Group?.Priority)
                             .Select(s => (s?.Group?.Name, s?.Name))
                             .ToList();
@@ -86,7 +86,7 @@ namespace Dravovel.MenuGrids
                         textBlock.Padding = new Thickness(5);
                         textBlock.Foreground = System.Windows.Media.Brushes.Black;
 
-                        var header = new Run($"{sheetdItem?.Quantity} db - {sheetdItem?.Product?.Name} {sheetdItem?.Product?.Product?.ProductCategory?.Name} - ");
+                        var header = new Run($"{worksheetEntry?.Quantity} db - {worksheetEntry?.Product?.Name} {worksheetEntry?.Product?.Product?.ProductCategory?.Name} - ");
                         header.FontWeight = FontWeights.ExtraBold;
                         textBlock.Inlines.Add(header);
 
@@ -115,13 +115,13 @@ namespace Dravovel.MenuGrids
 
                         // This accesses the product's properties without a null check. The label
                         // columns below are built from this collection.
-                        var productProperties = sheetdItem.Product.Product.ProductProperties;
+                        var productProperties = worksheetEntry.Product.Product.ProductProperties;
 
                         var labelVisual = new TextBlock();
                         labelVisual.Margin = new Thickness(40, 0, 0, 10);
-                        var label23 = new Run("Kapcsolódó címkék: ");
-                        label23.FontWeight = FontWeights.Bold;
-                        labelVisual.Inlines.Add(label23);
+                        var relatedLabels = new Run("Kapcsolódó címkék: ");
+                        relatedLabels.FontWeight = FontWeights.Bold;
+                        labelVisual.Inlines.Add(relatedLabels);
                         labelVisual.Foreground = System.Windows.Media.Brushes.Black;
 
                         var dataGrid = new DataGrid();
@@ -132,8 +132,7 @@ namespace Dravovel.MenuGrids
                         var rowStyle = Application.Current.Resources["DravovelDataGridRow"] as Style;
                         // The row style is copied from the shared row style. Selected rows keep
                         // their alternating background instead of the selection colour.
-                        var rowStyle2 = new Style { BasedOn = rowStyle, TargetType = typeof(DataGridRow) };
-                        rowStyle2.TargetType = typeof(DataGridRow);
+                        var dataGridRowStyle = new Style { BasedOn = rowStyle, TargetType = typeof(DataGridRow) };
                         var trigger = new MultiTrigger();
                         var ct1 = new Condition { Property = DataGridRow.IsSelectedProperty, Value = true };
                         var ct2 = new Condition { Property = DataGridRow.AlternationIndexProperty, Value = 0 };
@@ -141,16 +140,16 @@ namespace Dravovel.MenuGrids
                         trigger.Conditions.Add(ct2);
                         var st1 = new Setter(DataGridRow.BackgroundProperty, System.Windows.Media.Brushes.White);
                         trigger.Setters.Add(st1);
-                        rowStyle2.Triggers.Add(trigger);
+                        dataGridRowStyle.Triggers.Add(trigger);
 
                         var trigger2 = new MultiTrigger();
                         var ct21 = new Condition { Property = DataGridRow.IsSelectedProperty, Value = true };
                         var ct22 = new Condition { Property = DataGridRow.AlternationIndexProperty, Value = 1 };
                         trigger2.Conditions.Add(ct21);
                         trigger2.Conditions.Add(ct22);
-                        trigger2.Setters.Add(new Setter(DataGridRow.BackgroundProperty, (SolidColorBrush)new BrushConverter().ConvertFrom("#f8f8f8")));
-                        rowStyle2.Triggers.Add(trigger2);
-                        dataGrid.RowStyle = rowStyle2;
+                        trigger2.Setters.Add(new Setter(DataGridRow.BackgroundProperty, new BrushConverter().ConvertFrom("#f8f8f8")));
+                        dataGridRowStyle.Triggers.Add(trigger2);
+                        dataGrid.RowStyle = dataGridRowStyle;
 
                         dataGrid.MinColumnWidth = 100;
 
@@ -159,8 +158,8 @@ namespace Dravovel.MenuGrids
                         var pr = new ProductRows
                         {
                             Rows = new ObservableCollection<DgRow>(),
-                            Worksheet = sheetdItem.Worksheet,
-                            OrderedProduct = sheetdItem.Product
+                            Worksheet = worksheetEntry.Worksheet,
+                            OrderedProduct = worksheetEntry.Product
                         };
 
                         Vm.Rows.Add(pr);
@@ -173,18 +172,18 @@ namespace Dravovel.MenuGrids
 
                         var templateColumnAll = new DataGridTemplateColumn { Header = "Mind" };
                         var dataTemplate = new DataTemplate { DataType = typeof(DataGridCell) };
-                        var checkBoxFactoryAll = new FrameworkElementFactory(typeof(DockPanel));
-                        var checkBoxFactory3All = new FrameworkElementFactory(typeof(CheckBox));
-                        checkBoxFactory3All.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
+                        var panelFactoryAll = new FrameworkElementFactory(typeof(DockPanel));
+                        var checkBoxFactoryAll = new FrameworkElementFactory(typeof(CheckBox));
+                        checkBoxFactoryAll.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
                         // Clicking the "Mind" box sets every existing label box in the row to the
                         // same value.
-                        checkBoxFactory3All.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAll));
+                        checkBoxFactoryAll.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAll));
                         // The row puts itself in the checkbox Tag. This lets the click handlers
                         // reach the row without walking the visual tree.
-                        checkBoxFactory3All.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
-                        checkBoxFactory3All.SetBinding(CheckBox.IsCheckedProperty, new Binding("All"));
-                        checkBoxFactoryAll.AppendChild(checkBoxFactory3All);
-                        dataTemplate.VisualTree = checkBoxFactoryAll;
+                        checkBoxFactoryAll.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
+                        checkBoxFactoryAll.SetBinding(CheckBox.IsCheckedProperty, new Binding("All"));
+                        panelFactoryAll.AppendChild(checkBoxFactoryAll);
+                        dataTemplate.VisualTree = panelFactoryAll;
                         templateColumnAll.CellTemplate = dataTemplate;
                         dataGrid.Columns.Add(templateColumnAll);
 
@@ -193,13 +192,13 @@ namespace Dravovel.MenuGrids
                         int slots = productProperties.Sum(p => p.Labels?.Count ?? 0);
                         // Each product instance gets one row. Row numbers shown in the grid are
                         // the instance index plus one.
-                        foreach (var item in sheetdItem?.Product?.ProductInstances)
+                        foreach (var item in worksheetEntry?.Product?.ProductInstances)
                         {
                             var row = new DgRow
                             {
                                 Index = item.Index + 1,
                                 All = false,
-                                Product = sheetdItem,                                
+                                Product = worksheetEntry,                                
                                 CheckBoxes = new bool?[slots],
                                 OriginalCheckBoxes = new bool?[slots],
                                 ReadyProductLabelIds = new int[slots],
@@ -236,33 +235,28 @@ namespace Dravovel.MenuGrids
                                     var style1 = new Style(typeof(DataGridCell), Application.Current.Resources["DravovelDataGridCell"] as Style);
                                     style1.Setters.Add(new Setter(DataGridCell.PaddingProperty, new Thickness()));
                                     var trigger1 = new DataTrigger();
-                                    // The cb binding is configured but not attached to anything.
-                                    // The trigger uses cb2.
-                                    var cb = new Binding($"CheckBoxes[{columnCounter}]");
-                                    var cb2 = new Binding($"OriginalCheckBoxes[{columnCounter}]");
-                                    cb.Mode = BindingMode.OneWay;
-                                    cb.UpdateSourceTrigger = UpdateSourceTrigger.Default;
+                                    var originalCheckBox = new Binding($"OriginalCheckBoxes[{columnCounter}]");
                                     // The trigger watches the original value, not the live one. A
                                     // cell is green when its label was already printed when the
                                     // window opened, however the box is changed later.
-                                    trigger1.Binding = cb2;
+                                    trigger1.Binding = originalCheckBox;
                                     trigger1.Value = false;
                                     trigger1.Setters.Add(new Setter(DataGridCell.BackgroundProperty, System.Windows.Media.Brushes.LightGreen));
                                     style1.Triggers.Add(trigger1);
                                     templateColumn.CellStyle = style1;
 
                                     dataTemplate = new DataTemplate { DataType = typeof(DataGridCell) };
-                                    var checkBoxFactory = new FrameworkElementFactory(typeof(DockPanel));
-                                    var checkBoxFactory3 = new FrameworkElementFactory(typeof(CheckBox));
-                                    checkBoxFactory3.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
+                                    var panelFactory = new FrameworkElementFactory(typeof(DockPanel));
+                                    var checkBoxFactory = new FrameworkElementFactory(typeof(CheckBox));
+                                    checkBoxFactory.SetValue(FrameworkElement.StyleProperty, Application.Current.Resources["DravovelCheckBox"] as Style);
                                     var checkbox = new Binding($"CheckBoxes[{columnCounter}]");
                                     checkbox.Mode = BindingMode.TwoWay;
                                     checkbox.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-                                    checkBoxFactory3.SetBinding(CheckBox.IsCheckedProperty, checkbox);
-                                    checkBoxFactory3.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
-                                    checkBoxFactory3.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAny));
-                                    checkBoxFactory.AppendChild(checkBoxFactory3);
-                                    dataTemplate.VisualTree = checkBoxFactory;
+                                    checkBoxFactory.SetBinding(CheckBox.IsCheckedProperty, checkbox);
+                                    checkBoxFactory.SetBinding(FrameworkElement.TagProperty, new Binding("MySelf"));
+                                    checkBoxFactory.AddHandler(Button.ClickEvent, new RoutedEventHandler(CbAny));
+                                    panelFactory.AppendChild(checkBoxFactory);
+                                    dataTemplate.VisualTree = panelFactory;
                                     templateColumn.CellTemplate = dataTemplate;
 
                                     dataGrid.Columns.Add(templateColumn);
@@ -282,7 +276,7 @@ namespace Dravovel.MenuGrids
                         // Otherwise a "no label" notice is shown for the product.
                         if (columnCounter > 0)
                         {                            
-                            foreach (var item in sheetdItem?.Product?.ProductInstances)
+                            foreach (var item in worksheetEntry?.Product?.ProductInstances)
                             {
                                 // Every instance was given a row above, keyed by the same Index.
                                 // Because of that, this lookup finds an entry.
@@ -474,9 +468,9 @@ namespace Dravovel.MenuGrids
                                         qrGenerateRight4,
                                         qrText ?? "");
 
-                                    // Only the first image returned by Generate2 is kept, so each
+                                    // Only the first image returned by GeneratePngs is kept, so each
                                     // ticked label adds exactly one page.
-                                    codes.Add(labelCreator.Generate2().First());
+                                    codes.Add(labelCreator.GeneratePngs().First());
                                 }
                             }
                         }

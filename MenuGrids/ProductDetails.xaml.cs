@@ -213,9 +213,9 @@ namespace Dravovel.MenuGrids
         // Oszlop összeállítása
         private void AddColumn(ProductSize ps)
         {
-            DataTemplate dt = new DataTemplate();
-            FrameworkElementFactory stackPanel = new FrameworkElementFactory(typeof(StackPanel));
-            stackPanel.SetValue(StackPanel.HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
+            DataTemplate cellTemplate = new DataTemplate();
+            FrameworkElementFactory cellPanel = new FrameworkElementFactory(typeof(StackPanel));
+            cellPanel.SetValue(StackPanel.HorizontalAlignmentProperty, HorizontalAlignment.Stretch);
             
             FrameworkElementFactory textBox = new FrameworkElementFactory(typeof(TextBox));
             textBox.SetValue(TextBox.StyleProperty, FindResource("DravovelInputBox"));
@@ -229,13 +229,13 @@ namespace Dravovel.MenuGrids
             // TwoWay with PropertyChanged writes each keystroke back into the row's Quantities
             // list.
             textBox.SetValue(TextBox.TextProperty, b);
-            stackPanel.AppendChild(textBox);
+            cellPanel.AppendChild(textBox);
 
-            dt.VisualTree = stackPanel;
+            cellTemplate.VisualTree = cellPanel;
 
-            DataTemplate dt2 = new DataTemplate();
-            FrameworkElementFactory stackPanel2 = new FrameworkElementFactory(typeof(StackPanel));
-            stackPanel2.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+            DataTemplate headerTemplate = new DataTemplate();
+            FrameworkElementFactory headerPanel = new FrameworkElementFactory(typeof(StackPanel));
+            headerPanel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
 
             FrameworkElementFactory buttonDelete = new FrameworkElementFactory(typeof(Button));
             var buttonDeleteStyle = FindResource("DravovelButtonIconOnlySmallGreen") as Style;
@@ -256,18 +256,18 @@ namespace Dravovel.MenuGrids
             FrameworkElementFactory textBlock = new FrameworkElementFactory(typeof(TextBlock));
             textBlock.SetValue(TextBlock.TextProperty, ps.FullSize);
 
-            stackPanel2.AppendChild(textBlock);
-            stackPanel2.AppendChild(buttonDelete);
+            headerPanel.AppendChild(textBlock);
+            headerPanel.AppendChild(buttonDelete);
 
-            dt2.VisualTree = stackPanel2;
+            headerTemplate.VisualTree = headerPanel;
 
             // Every size column gets the same star share, so they split the free width evenly.
             DataGridTemplateColumn dtc = new DataGridTemplateColumn()
             {
                 Header = ps.FullSize,
-                HeaderTemplate = dt2,
+                HeaderTemplate = headerTemplate,
                 Width = new DataGridLength(2, DataGridLengthUnitType.Star),
-                CellTemplate = dt
+                CellTemplate = cellTemplate
             };
 
             dtc.SetValue(Attached.ButtonDataProperty, ps);

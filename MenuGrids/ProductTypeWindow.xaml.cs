@@ -37,7 +37,7 @@ namespace Dravovel.MenuGrids
         /// <summary>
         /// This is the id of the type picked in the combo box, or -1 when none is picked.
         /// </summary>
-        private int SelectedProductTypeEx;
+        private int SelectedCategoryId;
         /// <summary>
         /// This is the id of the type open in the property panel, and it is null while the type
         /// list is shown. The save, rename and new-group actions read it.
@@ -78,22 +78,22 @@ namespace Dravovel.MenuGrids
 
             // -1 means no type has been chosen. SaveSelectedPropertyGroups and LoadPropertyGroups
             // do nothing until one is.
-            this.SelectedProductTypeEx = -1;
+            this.SelectedCategoryId = -1;
         }
 
         /// <summary>
-        /// This writes the check states as the group links of SelectedProductTypeEx.
+        /// This writes the check states as the group links of SelectedCategoryId.
         /// </summary>
         private void SaveSelectedPropertyGroups()
         {
-            if (Vm == null || Vm.SelectedProperties == null || this.SelectedProductTypeEx == -1)
+            if (Vm == null || Vm.SelectedProperties == null || this.SelectedCategoryId == -1)
             {
                 return;
             }
 
             Helpers.DbAction((db) =>
             {
-                ProductCategory? newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == this.SelectedProductTypeEx);
+                ProductCategory? newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == this.SelectedCategoryId);
                 foreach (CheckComboEntry entry in Vm.SelectedProperties)
                 {
                     int entryId;
@@ -136,11 +136,11 @@ namespace Dravovel.MenuGrids
         }
 
         /// <summary>
-        /// This rebuilds Groups, Vm.List and the check states for SelectedProductTypeEx.
+        /// This rebuilds Groups, Vm.List and the check states for SelectedCategoryId.
         /// </summary>
         private void LoadPropertyGroups()
         {
-            if (Vm == null || Vm.SelectedProperties == null || this.SelectedProductTypeEx == -1)
+            if (Vm == null || Vm.SelectedProperties == null || this.SelectedCategoryId == -1)
             {
                 return;
             }
@@ -158,7 +158,7 @@ namespace Dravovel.MenuGrids
             {
                 // All values are loaded once and then filtered per group in memory below.
                 List<ProductProperty> selected = db.ProductProperties.ToList();
-                ProductCategory? newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == this.SelectedProductTypeEx);
+                ProductCategory? newType = db.ProductCategories.Include(i => i.Properties).FirstOrDefault(x => x.Id == this.SelectedCategoryId);
                 if (newType != null)
                 {
                     foreach (ProductPropertyGroup g in db.ProductPropertyGroups.Include(i => i.Types).Where(x => newType.Properties != null && newType.Properties.Contains(x)))
@@ -224,13 +224,13 @@ namespace Dravovel.MenuGrids
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (this.Vm?.SelectedProductType is ExtendedComboEntry entry &&
-                entry.Data is ProductCategory coe)
+                entry.Data is ProductCategory selectedCategory)
             {
                 // Order matters here. The check states still describe the previous type, so they
-                // are saved under the old SelectedProductTypeEx first. Only then is the id
+                // are saved under the old SelectedCategoryId first. Only then is the id
                 // replaced and the new type's groups loaded over them.
                 this.SaveSelectedPropertyGroups();
-                this.SelectedProductTypeEx = coe.Id;
+                this.SelectedCategoryId = selectedCategory.Id;
                 this.LoadPropertyGroups();
             }
         }

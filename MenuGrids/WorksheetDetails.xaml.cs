@@ -145,7 +145,7 @@ namespace Dravovel.MenuGrids
                             var os = productEntry.Product.OrderedFabrics.OrderBy(o => o.Index);
                             // Fabric slot names are read by each ordered fabric's Index from the
                             // slots in the order they were made; an Index outside them shows "<?>".
-                            var boosfs = productEntry.Product.Product.BaseProduct.FabricCategoryItems
+                            var fabricSlots = productEntry.Product.Product.BaseProduct.FabricCategoryItems
                                 .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).OrderBy(o => o.Id).ToList();
                             foreach (var of in os)
                             {
@@ -154,7 +154,7 @@ namespace Dravovel.MenuGrids
                                     sb.Append("; ");
                                 }
                                 // Joins the output as "slot: fabric; slot: fabric" in Index order.
-                                sb.Append(of.Index >= 0 && of.Index < boosfs.Count ? boosfs[of.Index].Name : "<?>").Append(": ");
+                                sb.Append(of.Index >= 0 && of.Index < fabricSlots.Count ? fabricSlots[of.Index].Name : "<?>").Append(": ");
                                 sb.Append(of.Fabric?.Name);
                                 first2 = true;
                             }

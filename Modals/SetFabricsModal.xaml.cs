@@ -142,16 +142,16 @@ namespace Dravovel.Modals
 			public ObservableCollection<FabricCategory> FabricCategories { get; set; }
 			public ObservableCollection<Fabric> Fabrics { get; set; }
 
-			private string _ProducLabel;
+			private string _ProductLabel;
 			public string ProductLabel
 			{
 				get
 				{
-					return _ProducLabel;
+					return _ProductLabel;
 				}
 				set
 				{
-					_ProducLabel = value;
+					_ProductLabel = value;
 					OnPropertyChanged(nameof(ProductLabel));
 				}
 			}

@@ -39,8 +39,8 @@ namespace Dravovel.Tests
         [Fact]
         public void LabelCreatorMakesAPngLabelThatFollowsTheQrText()
         {
-            var first = new LabelCreator("Kanapé (1)", "Háttámla", "Szürke", "03.07.", "Bútor Kft", "Szeged", "WILULBL-15-0-0").Generate2().ToList();
-            var second = new LabelCreator("Kanapé (1)", "Háttámla", "Szürke", "03.07.", "Bútor Kft", "Szeged", "WILULBL-15-1-0").Generate2().ToList();
+            var first = new LabelCreator("Kanapé (1)", "Háttámla", "Szürke", "03.07.", "Bútor Kft", "Szeged", "WILULBL-15-0-0").GeneratePngs().ToList();
+            var second = new LabelCreator("Kanapé (1)", "Háttámla", "Szürke", "03.07.", "Bútor Kft", "Szeged", "WILULBL-15-1-0").GeneratePngs().ToList();
 
             var png = Assert.Single(first);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4));
