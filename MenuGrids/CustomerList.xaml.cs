@@ -46,7 +46,7 @@ namespace Dravovel.MenuGrids
                 // not run further queries.
                 db.ChangeTracker.LazyLoadingEnabled = false;
                 // This Name order is the grid's order; the view adds no sorting of its own.
-                customers = db.Customers.Where(x => true).OrderBy(o => o.Name).ToList();
+                customers = db.Customers.OrderBy(o => o.Name).ToList();
             });
             Vm = new ViewModel
             {

@@ -223,7 +223,7 @@ namespace Dravovel.MenuGrids
                     Helpers.DbAction((db) =>
                     {
                         List<ProductPart> parts = new();
-                        List<ProductSize> sizes = new(); ;
+                        List<ProductSize> sizes = new();
 
                         foreach (var part in Vm.Parts)
                         {

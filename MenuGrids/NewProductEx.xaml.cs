@@ -112,7 +112,7 @@ namespace Dravovel.MenuGrids
                 // Placeholder entry at the top; its Data is a plain object, not a ProductCategory,
                 // and ExtendedComboBox_SelectionChanged relies on that to open the new-type
                 // dialog.
-                Vm.ProductTypes.Add(new ExtendedComboEntry { Text = "Új terméktípus...", Data = new object() }); ;
+                Vm.ProductTypes.Add(new ExtendedComboEntry { Text = "Új terméktípus...", Data = new object() });
                 foreach (var type in db.ProductCategories.AsNoTracking().OrderBy(o => o.Name))
                 {
                     // Skips categories whose name ends in an underscore and eight digits.

@@ -106,7 +106,7 @@ namespace Dravovel.MenuGrids
 
                     // Quantity in production is summed from the worksheets, not read from the
                     // stored QuantityInProduction, which is used only to filter rows in the query.
-                    var qip = 0;
+                    var inProduction = 0;
                     if (orderedProduct.Worksheets != null)
                         foreach(var worksheet in orderedProduct.Worksheets)
                         {
@@ -116,7 +116,7 @@ namespace Dravovel.MenuGrids
                             // added.
                             var worksheetProductEntry = worksheet.WorksheetProducts.FirstOrDefault(f => f.Product.Id == orderedProduct.Id);
                             if (worksheetProductEntry?.QuantityInProduction != null)
-                                qip += (int)worksheetProductEntry.QuantityInProduction;
+                                inProduction += worksheetProductEntry.QuantityInProduction;
                         }
                     var entry = new OpenOrderEntry
                     {
@@ -128,8 +128,8 @@ namespace Dravovel.MenuGrids
                         IsSelected = false,
                         Price = orderedProduct?.Price,
                         Quantity = orderedProduct?.Quantity,
-                        MaxQuantityToProduction = orderedProduct?.Quantity - qip,
-                        QuantityInProduction = qip,
+                        MaxQuantityToProduction = orderedProduct?.Quantity - inProduction,
+                        QuantityInProduction = inProduction,
                         ProductProperties = orderedProduct?.Product?.ProductProperties?.ToList(),
                         OrderedProduct = orderedProduct,
                     };

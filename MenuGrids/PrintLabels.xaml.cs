@@ -90,18 +90,18 @@ namespace Dravovel.MenuGrids
                         header.FontWeight = FontWeights.ExtraBold;
                         textBlock.Inlines.Add(header);
 
-                        // Despite its name, the flag becomes true after the first property. From
-                        // then on a "; " separator goes before each following property.
-                        bool isFirst = false;
+                        // The flag becomes true after the first property. From then on a "; "
+                        // separator goes before each following property.
+                        bool afterFirst = false;
                         foreach (var (Groupname, Name) in properties)
                         {
-                            if (isFirst)
+                            if (afterFirst)
                             {
                                 textBlock.Inlines.Add("; ");
                             }
                             else
                             {
-                                isFirst = true;
+                                afterFirst = true;
                             }
 
                             var groupName = new Run(Groupname);

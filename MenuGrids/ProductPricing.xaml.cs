@@ -28,7 +28,7 @@ namespace Dravovel.MenuGrids
             DataContext = Vm;
             Helpers.DbAction(db =>
             {
-                var pc = db.ProductCategories.Where(x => true).ToList();
+                var pc = db.ProductCategories.ToList();
                 int i = 0;
                 foreach (var a in pc)
                 {

@@ -177,7 +177,7 @@ namespace Dravovel.MenuGrids
                             entry.IsChecked = true;
                         }
 
-                        foreach (ProductProperty pl in selected.Where(new Func<ProductProperty, bool>((x) => x.Group != null && x.Group.Id == groupId)))
+                        foreach (ProductProperty pl in selected.Where(x => x.Group != null && x.Group.Id == groupId))
                         {
                             temp.Add(new ExtendedComboEntry() { Text = pl.Name, Data = pl });
                         }
@@ -198,7 +198,7 @@ namespace Dravovel.MenuGrids
             Vm.PropertyGroups.Clear();
             // Groups are loaded in Priority order, which initGroupPriorities relies on when
             // renumbering.
-            foreach (ProductPropertyGroup g in db.ProductPropertyGroups.Where(x => true).OrderBy(o => o.Priority))
+            foreach (ProductPropertyGroup g in db.ProductPropertyGroups.OrderBy(o => o.Priority))
             {
                 Vm.PropertyGroups.Add(g);
             }

@@ -98,13 +98,13 @@ namespace Dravovel.MenuGrids
                         }
 
                         var propsText = new TextBlock() { TextWrapping = TextWrapping.Wrap };
-                        bool first1 = false;
+                        bool afterFirstProperty = false;
                         // Takes all but the first entry, e.g. 4 properties give 3 here; with an
                         // empty list the count is -1, which TakeLast handles as zero items.
-                        foreach (var i in props.TakeLast((int)(props.Count - 1)))
+                        foreach (var i in props.TakeLast(props.Count - 1))
                         {
                             // Puts "; " before every item except the first.
-                            if (first1) propsText.Inlines.Add("; "); else first1 = true;
+                            if (afterFirstProperty) propsText.Inlines.Add("; "); else afterFirstProperty = true;
                             propsText.Inlines.Add(new Run(i.Groupname) { FontWeight = FontWeights.Bold });
                             propsText.Inlines.Add($": {i.Name}");
                         }
@@ -140,7 +140,7 @@ namespace Dravovel.MenuGrids
 
                         if (productEntry.Product.OrderedFabrics is not null)
                         {
-                            var first2 = false;
+                            var afterFirstFabric = false;
                             var sb = new StringBuilder();
                             var os = productEntry.Product.OrderedFabrics.OrderBy(o => o.Index);
                             // Fabric slot names are read by each ordered fabric's Index from the
@@ -149,14 +149,14 @@ namespace Dravovel.MenuGrids
                                 .Where(w => w.BaseProduct.Id == productEntry.Product.Product.BaseProduct.Id).OrderBy(o => o.Id).ToList();
                             foreach (var of in os)
                             {
-                                if (first2)
+                                if (afterFirstFabric)
                                 {
                                     sb.Append("; ");
                                 }
                                 // Joins the output as "slot: fabric; slot: fabric" in Index order.
                                 sb.Append(of.Index >= 0 && of.Index < fabricSlots.Count ? fabricSlots[of.Index].Name : "<?>").Append(": ");
                                 sb.Append(of.Fabric?.Name);
-                                first2 = true;
+                                afterFirstFabric = true;
                             }
 
                             wpe.Fabric = sb.ToString();

@@ -40,7 +40,7 @@ namespace Dravovel.Modals
                 try
                 {
                     using var db = new DravovelDb();
-                    var appVersion = db.DbInfos.Where(x => true);
+                    var appVersion = db.DbInfos;
                     if (appVersion != null
                         && appVersion.Count() > 0)
                     {
