@@ -308,12 +308,10 @@ namespace CoreScannerLib
     {
         /// <summary>
         /// ScannerUFStatus
+        /// Evaluated at compile time: 22 - 6 is 16.
         /// </summary>
         public const int ScannerUfStatus = 22 - 6;
 
-        /// <summary>
-        /// Evaluated at compile time: 22 - 6 is 16.
-        /// </summary>
         public const int MaxNumDevices = 255;
 
         /// <summary>
