@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 
 namespace Dravovel.MenuGrids
@@ -18,8 +19,8 @@ namespace Dravovel.MenuGrids
 
         public static T ToEnum<T>(this int data) where T : struct => (T) System.Enum.ToObject(typeof(T), data);
 
-        public static System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<T>> CrossProduct<T>(this System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<T>> source) => source.Aggregate(
-            (System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<T>>) new[] { System.Linq.Enumerable.Empty<T>() },
+        public static IEnumerable<IEnumerable<T>> CrossProduct<T>(this IEnumerable<IEnumerable<T>> source) => source.Aggregate(
+            (IEnumerable<IEnumerable<T>>) new[] { Enumerable.Empty<T>() },
             (acc, src) => from x in src from a in acc select a.Concat(new[] { x }));
     }
 }

@@ -13,7 +13,7 @@ namespace Dravovel.MenuGrids
         /// </summary>
         public object Convert(object value, Type targetType,  object parameter, CultureInfo culture)
         {
-            if(value is PropertyEntry pe)
+            if(value is PropertyEntry)
             {
                 return true;
             }
