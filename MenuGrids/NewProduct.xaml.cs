@@ -258,16 +258,15 @@ namespace Dravovel.MenuGrids
                                 pps.ProductPart = prodPart;
                                 pps.ProductSize = db.ProductSizes.Where(x => x.Id == addedSizes[i].Id).FirstOrDefault();
                                 pps.Quantity = part.Quantities[i].Quantity;
-                                ProductPartSize ppss = pps;
                                 // This keeps each size only once in the product's size list, even
                                 // when several parts use it. Contains compares by reference, so it
                                 // depends on the context returning the same tracked entity for the
                                 // same Id.
-                                if (!sizes.Contains(ppss.ProductSize))
+                                if (!sizes.Contains(pps.ProductSize))
                                 {
-                                    sizes.Add(ppss.ProductSize);
+                                    sizes.Add(pps.ProductSize);
                                 }
-                                db.ProductPartSizes.Add(ppss);
+                                db.ProductPartSizes.Add(pps);
                             }
                         }
                         var prod = new Product
