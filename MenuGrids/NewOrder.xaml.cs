@@ -303,7 +303,7 @@ namespace Dravovel.MenuGrids
                             Quantity = productItem.Quantity,
                             Comment = productItem.Comment,
                             Order = order,
-                            Product = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == productItem.Product.Id),
+                            Product = db.ProductExs.Include(i => i.ProductCategory).Include(i => i.ProductProperties).ThenInclude(t => t.Labels).ThenInclude(t => t.Category).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == productItem.Product.Id),
                             OrderedFabrics = fabrics,
                             ProductInstances = productInstances,
                         };
@@ -334,7 +334,9 @@ namespace Dravovel.MenuGrids
                                 if (productProperty?.Labels != null && productProperty?.Labels.Count > 0)
                                 {
                                     var labelCount = 0;
-                                    foreach (var label in productProperty.Labels)
+                                    // A value keeps labels for each product type; only those of the ordered
+                                    // product's type become its units' labels.
+                                    foreach (var label in productProperty.Labels.Where(w => w.Category == product.Product.ProductCategory))
                                     {
                                         // The id in the QR text only exists after the SaveChanges
                                         // above, which is why that save comes first. For ordered
@@ -389,7 +391,7 @@ namespace Dravovel.MenuGrids
                         // match here. Items added in this session find no row and are inserted in
                         // the else branch.
                         OrderedProduct ordered = db.OrderedProducts.Include(i => i.OrderedFabrics).Include(i => i.ProductInstances).ThenInclude(t => t.ProductLabel).FirstOrDefault(x => x.Order.Id == ExistingOrder.Id && x.Id == product.OrderedProductId);
-                        var orderedProduct = db.ProductExs.Include(i => i.ProductProperties).ThenInclude(t => t.Labels).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == product.Product.Id);
+                        var orderedProduct = db.ProductExs.Include(i => i.ProductCategory).Include(i => i.ProductProperties).ThenInclude(t => t.Labels).ThenInclude(t => t.Category).Include(i => i.PriceRecords).FirstOrDefault(x => x.Id == product.Product.Id);
                         if (ordered != null)
                         {
                             ordered.Name = product.Product.Name;
@@ -466,7 +468,7 @@ namespace Dravovel.MenuGrids
                                     if (productProperty?.Labels != null && productProperty?.Labels.Count > 0)
                                     {
                                         var labelCount = 0;
-                                        foreach (var label in productProperty.Labels)
+                                        foreach (var label in productProperty.Labels.Where(w => w.Category == orderedProduct.ProductCategory))
                                         {
                                             // The same label scheme as for new orders. The
                                             // middle number is the unit position 0..Quantity-1.

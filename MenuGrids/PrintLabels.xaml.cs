@@ -49,7 +49,7 @@ namespace Dravovel.MenuGrids
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.ProductProperties).ThenInclude(t => t.Group)
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.Product).ThenInclude(t => t.BaseProduct).ThenInclude(t => t.FabricCategoryItems)
                     .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.OrderedFabrics).ThenInclude(t => t.Fabric)
-                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.ProductInstances).ThenInclude(t => t.ProductLabel).ThenInclude(t => t.ProductLabel)
+                    .Include(i => i.WorksheetProducts).ThenInclude(t => t.Product).ThenInclude(t => t.ProductInstances).ThenInclude(t => t.ProductLabel).ThenInclude(t => t.ProductLabel).ThenInclude(t => t.Category)
                 .AsEnumerable()
                 .Where(w => Sheets.FirstOrDefault(f => f.Id == w.Id) != null).ToList();
 
@@ -116,6 +116,9 @@ namespace Dravovel.MenuGrids
                         // This accesses the product's properties without a null check. The label
                         // columns below are built from this collection.
                         var productProperties = worksheetEntry.Product.Product.ProductProperties;
+                        // A value keeps labels for each product type; only those of this product's type
+                        // get a column.
+                        var category = worksheetEntry.Product.Product.ProductCategory;
 
                         var labelVisual = new TextBlock();
                         labelVisual.Margin = new Thickness(40, 0, 0, 10);
@@ -188,8 +191,9 @@ namespace Dravovel.MenuGrids
                         dataGrid.Columns.Add(templateColumnAll);
 
                         var orderedProductInstances = new Dictionary<int, DgRow>();
-                        // One slot per label column, as many as the properties have labels.
-                        int slots = productProperties.Sum(p => p.Labels?.Count ?? 0);
+                        // One slot per label column, as many as the properties have labels of the
+                        // product's type.
+                        int slots = productProperties.Sum(p => p.Labels?.Count(w => w.Category == category) ?? 0);
                         // Each product instance gets one row. Row numbers shown in the grid are
                         // the instance index plus one.
                         foreach (var item in worksheetEntry?.Product?.ProductInstances)
@@ -222,7 +226,7 @@ namespace Dravovel.MenuGrids
                         {
                             if (productProperty.Labels is not null)
                             {
-                                var labelList = productProperty.Labels.ToList();
+                                var labelList = productProperty.Labels.Where(w => w.Category == category).ToList();
                                 var list = new List<string>();
                                 foreach (var label in labelList)
                                 {

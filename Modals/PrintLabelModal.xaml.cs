@@ -59,6 +59,7 @@ namespace Dravovel.Modals
                         .ThenInclude(t => t.Product)
                         .ThenInclude(t => t.ProductProperties)
                         .ThenInclude(t => t.Labels)
+                        .ThenInclude(t => t.Category)
                         .Include(i => i.WorksheetProducts)
                         .ThenInclude(i => i.Product)
                         .ThenInclude(t => t.Product)
@@ -144,8 +145,8 @@ namespace Dravovel.Modals
         }
 
         /// <summary>
-        /// Rebuilds all previews from scratch: one image per label of every property of each
-        /// checked item, e.g. properties with 3 and 1 labels give 4 images.
+        /// Rebuilds all previews from scratch: one image per label of the product's type on every
+        /// property of each checked item, e.g. properties with 3 and 1 labels give 4 images.
         /// </summary>
         private void GenerateQrCodes()
         {
@@ -168,7 +169,7 @@ namespace Dravovel.Modals
                             continue;
                         }
 
-                        foreach (var pl in pp.Labels)
+                        foreach (var pl in pp.Labels.Where(w => w.Category == p.ProductCategory))
                         {
                             var fabrics = "";
                             if (item?.OrderedProduct?.OrderedFabrics != null)
